@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Bystander : MonoBehaviour 
+{
+	void Start() 
+	{
+		// Bystander animations repeat for as long as the object lives.
+		animation.wrapMode = WrapMode.Loop;
+	}
+	
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Takes no arguments and returns nothing. Any such void method fits.
+/// </summary>
+public delegate void OnEndCallback();
