@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public delegate void ContextMenuCallback();
-
 public class MenuEntry
 {
 	public string name;

@@ -30,13 +30,10 @@ public class CrossHair : MonoBehaviour {
 		HideCrosshair();
 	}
 	
-	void Start(){
-		// Needs an object named AimCoords before the crosshair is shown.
-		aim = GM.GetComponent<AimCoords>(GameObject.Find("AimCoords"));
-	}
-	
 	public void ShowCrosshair(){
 		show = true;
+		// This object outlives scene loads, so the map's AimCoords is looked up when shown.
+		aim = GM.GetComponent<AimCoords>(GameObject.Find("AimCoords"));
 		
 		// The system cursor is always shown opposite to the crosshair.
 		Screen.showCursor = false;

@@ -59,8 +59,8 @@ public class EquippedWeaponSwipeList : SwipeList {
 			info.weaponName,
 			weaponLabelStyle);
 		
-		// The knife shows only its current ammo, with no reserve count.
-		string ownedAmmoString = player.GetWeaponList()[idx] == WeaponsProp.WEAPON_LIST.KNIFE ?
+		// The handgun shows only its current ammo, with no reserve count.
+		string ownedAmmoString = player.GetWeaponList()[idx] == WeaponType.Handgun ?
 			string.Empty :
 			" / " + pew.reserveAmmo;
 		GUI.Label(new Rect(r.x + 5, r.y + r.height - 12, itemWidth - 5, 8),

@@ -35,6 +35,10 @@ public class LandmineObject : MonoBehaviour {
 			ed.SetProjectileInfo(gInfo);
 			ed.SetOwner(owner);
 			
+			if(owner != null) {
+				owner.OnGrenadeExplode(GrenadeType.Landmine);
+			}
+			
 			// play explode audio
 			if(OptionsScreen.IsSoundsAllowed()) {
 				AudioSource.PlayClipAtPoint(gInfo.explodeSound, transform.position, 4);

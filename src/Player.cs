@@ -888,9 +888,7 @@ public class Player : MonoBehaviour
 	public void Heal(int healAmount)
 	{
 		hpChangeT = 0.0f;
-		// The cap is a literal 100, not maxHP, so any maxHP other than 100 and this limit
-		// disagree.
-		if(HP + healAmount > 100) HP = 100;
+		if(HP + healAmount > maxHP) HP = maxHP;
 		else HP += healAmount;
 		
 		if((float) HP / (float) maxHP > 0.25f)

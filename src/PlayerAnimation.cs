@@ -104,11 +104,11 @@ public class PlayerAnimation : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Every weapon other than Pistol and Revolver uses the two-handed "Shoulder" clips.
+	/// Every weapon other than Handgun and Revolver uses the two-handed "Shoulder" clips.
 	/// </summary>
 	public void SetStance(WeaponType weaponType) {
 		stanceName = "Shoulder";
-		if(weaponType == WeaponType.Pistol || weaponType == WeaponType.Revolver) {
+		if(weaponType == WeaponType.Handgun || weaponType == WeaponType.Revolver) {
 			stanceName = "Handgun";
 		}
 	}

@@ -6,7 +6,7 @@ public class RoamSpawn : MonoBehaviour {
 	public GameObject	ragdoll;
 	
 	void Start () {
-		for(int i = 0, j = 0; j < i; j++) {
+		for(int i = 0; i < zombie.Length; i++) {
 			// The spawn point is uniform over roamArea's world bounds on x and z, at y 0, and each
 			// clone gets the same area to wander in.
 			float xPos = Random.Range(roamArea.bounds.min.x, roamArea.bounds.max.x);

@@ -69,9 +69,9 @@ public class ScrollingGuiTopScores : ScrollingGui {
 			
 			//value	
 			string valSetToDisplay = string.Empty;
-			// Kills get thousands separators (12345 shows as "12,345"); every other category is
+			// Scores get thousands separators (12345 shows as "12,345"); every other category is
 			// shown as a time.
-			if(categoryDisplayed == TopScoreCategory.KILLS)
+			if(categoryDisplayed == TopScoreCategory.ByScore)
 				valSetToDisplay = entry.val.ToString("#,##0");
 			else
 				valSetToDisplay = entry.GetAsTime();

@@ -133,7 +133,7 @@ public class SpawnSystem : MonoBehaviour
 		// layers the spawn rays can hit
 		spawnLayerMask = (1 << LayerMask.NameToLayer("Ground"))
 				| (1 << LayerMask.NameToLayer("Default"))
-				| (1 << LayerMask.NameToLayer("Character"))
+				| (1 << LayerMask.NameToLayer("Characters"))
 				| (1 << LayerMask.NameToLayer("ZombieHitBox"))
                 | (1 << LayerMask.NameToLayer("PlayerHitBox"))
 				| (1 << LayerMask.NameToLayer("Touchable"))
@@ -142,11 +142,18 @@ public class SpawnSystem : MonoBehaviour
 
 		groundLayer = LayerMask.NameToLayer("Ground");
 
-		// Without the override, maxZombieCount keeps its last value until a transition coroutine
-		// sets it, and it starts at 0 when none has run.
+		// Without the override, the count starts at maxZombieCountStart and climbs through the
+		// difficulty's transitions.
 		if(overrideMaxZombieCount)
 		{
 			maxZombieCount = maxZombieCountOverride;
+		}
+		else if(increasingLimit)
+		{
+			int difficulty = PlayerPrefs.GetInt("Difficulty", 1);
+			usedChange = difficulty == 0 ? easyChange : (difficulty == 2 ? hardChange : normalChange);
+			maxZombieCount = maxZombieCountStart;
+			Invoke("ChangeToMiddleCount", usedChange.changePause);
 		}
 		
 		
@@ -191,11 +198,10 @@ public class SpawnSystem : MonoBehaviour
 			// duration and 0.02 s frames, t grows by 0.002 per frame.
 			maxZombieCountTransitionT += Time.deltaTime * (1 / usedChange.transitionDuration );
 
-			// The last frame breaks out before the Lerp, so maxZombieCount stays at the value from
-			// the previous frame and never quite reaches maxZombieCountMiddle.
 			if (maxZombieCountTransitionT > 1f)
 			{
      			Debug.Log("Finished increase to middle");
+				maxZombieCount = maxZombieCountMiddle;
 				// Chains the second transition after a pause; it runs only if the first one
 				// finished rather than being aborted.
 				Invoke("ChangeToEndCount", usedChange.changePause);
@@ -227,11 +233,10 @@ public class SpawnSystem : MonoBehaviour
 		{
 			maxZombieCountTransitionT += Time.deltaTime * (1 / usedChange.transitionDuration);
 			
-			// As with the middle transition, the final frame exits without writing
-			// maxZombieCountEnd.
 			if (maxZombieCountTransitionT > 1f)
 			{
      			Debug.Log("Finished increase to end");
+				maxZombieCount = maxZombieCountEnd;
 				maxZombieCountTransitionT = 1f;
 				yield break;
 			}
@@ -332,9 +337,8 @@ public class SpawnSystem : MonoBehaviour
 	public void ComputeSpawnCoords()
 	{
 
-		// When both options are on nothing is queued, and callers waiting on HasSpawnPoint wait
-		// until another call adds a point; the random choice below runs only when both are off.
-		if(spawnAtSpawnAreas && spawnAtEdgeOfScreen){}
+		// When both options are off nothing is queued; when both are on one is chosen at random.
+		if(!spawnAtSpawnAreas && !spawnAtEdgeOfScreen){}
 		else if (spawnAtSpawnAreas && !spawnAtEdgeOfScreen)
 		{
 			GetSpawnCoordsSpawnArea();
@@ -716,7 +720,7 @@ public class SpawnSystem : MonoBehaviour
 			// Make sure there exists a obj that we can grab a reference to the 
 			// Zombie Script from.
 			if (zobj == null)
-				return;
+				continue;
 
 			if(!zobj.active)
       		{

@@ -86,6 +86,7 @@ public class SwipeList {
 		if(listRect.x != -((idx + 1) * itemWidth)) {
 			listRect.x = -((idx + 1) * itemWidth);
 			selectedIdx = idx;
+			targetSelectedIdx = idx;
 			if(onSnapCallback != null)
 				onSnapCallback(selectedIdx);
 		}
@@ -183,7 +184,7 @@ public class SwipeList {
 			// Speed scales with timeScale, so the snap halts while timeScale is 0 and takes
 			// snapDuration seconds at normal speed.
 			listT			+= Time.deltaTime * (Time.timeScale / snapDuration);
-			if(listT > 1) {
+			if(listT >= 1) {
 				// Commits the selection, notifies, then calls OnSnap; clamping listT to 1 makes
 				// this happen once per snap.
 				selectedIdx	= targetSelectedIdx;

@@ -30,7 +30,7 @@ public class TopScoresScreen : GuiScreen
 	
 	/// <summary>
 	/// The public setters move the matching swipe list and reload the entries. Equal values return
-	/// early, so no reload happens for a value already shown.
+	/// early; RestartScrolling reloads the list in any case.
 	/// </summary>
 	public void SetMode(GameMode newMode)
 	{
@@ -82,8 +82,12 @@ public class TopScoresScreen : GuiScreen
 		OnListDisplayedChange();
 	}
 	
+	/// <summary>
+	/// Reloads the list shown, so it holds entries added since, then scrolls it from the top.
+	/// </summary>
 	public void RestartScrolling()
 	{
+		OnListDisplayedChange();
 		topScoresScrolling.StartScrolling();
 	}
 	
@@ -123,9 +127,8 @@ public class TopScoresScreen : GuiScreen
 		
 		RefitGUI();
 		
-		// The snap callbacks are called directly with the current selections. They return early
-		// when the value already matches, so difficulty index 1 against the initial value 1 does
-		// not reload.
+		// The snap callbacks are called directly with the current selections; they return early
+		// when the value already matches, so the list is loaded once after them.
 		int modeIdx= modes.GetSelected();
 		OnChangeMode(modeIdx);
 		
@@ -134,6 +137,7 @@ public class TopScoresScreen : GuiScreen
 		
 		int diffIdx= difficulties.GetSelected();
 		OnChangeDifficulty(diffIdx);
+		OnListDisplayedChange();
 	}
 	
 	/// <summary>
@@ -159,7 +163,6 @@ public class TopScoresScreen : GuiScreen
 	
 	public override void OnAppear()
 	{
-		OnListDisplayedChange();
 		RestartScrolling();
 	}
 	

@@ -242,7 +242,7 @@ public class Zombie : MonoBehaviour
 		}
 			
 		string animName = "Move";
-		if (zombieType == EnemyType.Walker) {
+		if (zombieType == EnemyType.Normal) {
 			int r = Random.Range(0, 3);
 			if (r == 0) {
 				animName = "Move1";

@@ -1,0 +1,581 @@
+// Stand-in for the Unity engine: math types (vectors, quaternions, matrices, rects, bounds, colours, random). Plain, headless.
+using System;
+using System.Globalization;
+
+namespace UnityEngine {
+
+	public struct Vector2 {
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public static Vector2 zero { get { return new Vector2(0, 0); } }
+		internal static Vector2 one { get { return new Vector2(1, 1); } }
+
+		internal float sqrMagnitude { get { return x * x + y * y; } }
+		internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		internal Vector2 normalized {
+			get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; }
+		}
+
+		internal static Vector2 Add(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		internal static Vector2 Sub(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		internal static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
+		internal static float Distance(Vector2 a, Vector2 b) { return Sub(a, b).magnitude; }
+
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+
+		public override bool Equals(object other) {
+			if (!(other is Vector2)) return false;
+			Vector2 v = (Vector2)other;
+			return x.Equals(v.x) && y.Equals(v.y);
+		}
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+		public override string ToString() {
+			return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ")";
+		}
+	}
+
+	public struct Vector3 {
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		internal Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0; }
+
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		internal Vector3 normalized {
+			get { float m = magnitude; return m > 1e-5f ? new Vector3(x / m, y / m, z / m) : zero; }
+		}
+
+		public void Normalize() {
+			float m = magnitude;
+			if (m > 1e-5f) { x /= m; y /= m; z /= m; }
+			else { x = 0; y = 0; z = 0; }
+		}
+
+		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		internal static Vector3 down { get { return new Vector3(0, -1, 0); } }
+		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+		internal static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+		internal static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
+
+		public static Vector3 Lerp(Vector3 from, Vector3 to, float t) {
+			t = Mathf.Clamp01(t);
+			return new Vector3(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t, from.z + (to.z - from.z) * t);
+		}
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+
+		internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		internal static Vector3 Cross(Vector3 a, Vector3 b) {
+			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		}
+		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		internal static Vector3 Mul(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		internal static Vector3 Div(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+		internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+		internal static Vector3 Project(Vector3 v, Vector3 onNormal) {
+			float d = Dot(onNormal, onNormal);
+			return d < 1e-15f ? zero : onNormal * (Dot(v, onNormal) / d);
+		}
+		internal static float Angle(Vector3 from, Vector3 to) {
+			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (d < 1e-15f) return 0;
+			return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * 180.0 / Math.PI);
+		}
+		internal static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta) {
+			Vector3 d = target - current;
+			float m = d.magnitude;
+			if (m <= maxDelta || m == 0) return target;
+			return current + d * (maxDelta / m);
+		}
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static bool operator ==(Vector3 lhs, Vector3 rhs) { return (lhs - rhs).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
+
+		public override bool Equals(object other) {
+			if (!(other is Vector3)) return false;
+			Vector3 v = (Vector3)other;
+			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
+		}
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+		public override string ToString() {
+			return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", " + z.ToString("F1", CultureInfo.InvariantCulture) + ")";
+		}
+	}
+
+	public struct Quaternion {
+		internal float x;
+		internal float y;
+		internal float z;
+		internal float w;
+
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+
+		public static Quaternion Euler(float x, float y, float z) {
+			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+		}
+		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+
+		internal static Quaternion AngleAxis(float angle, Vector3 axis) {
+			Vector3 n = axis.normalized;
+			if (n.sqrMagnitude == 0) return identity;
+			double h = angle * Math.PI / 360.0;
+			float s = (float)Math.Sin(h);
+			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
+		}
+
+		internal static Quaternion Inverse(Quaternion q) {
+			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
+			if (n < 1e-20f) return identity;
+			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
+		}
+
+		internal static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		internal static float Angle(Quaternion a, Quaternion b) {
+			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
+			return d > 0.999999f ? 0 : (float)(Math.Acos(d) * 2 * 180.0 / Math.PI);
+		}
+
+		internal Quaternion normalized {
+			get {
+				float n = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
+				return n < 1e-10f ? identity : new Quaternion(x / n, y / n, z / n, w / n);
+			}
+		}
+
+		// Degrees 0..360, Unity order: R = Ry * Rx * Rz.
+		internal Vector3 eulerAngles {
+			get {
+				Quaternion q = normalized;
+				float m02 = 2 * (q.x * q.z + q.w * q.y), m22 = 1 - 2 * (q.x * q.x + q.y * q.y);
+				float m10 = 2 * (q.x * q.y + q.w * q.z), m11 = 1 - 2 * (q.x * q.x + q.z * q.z);
+				float m12 = 2 * (q.y * q.z - q.w * q.x), m20 = 2 * (q.x * q.z - q.w * q.y);
+				float m00 = 1 - 2 * (q.y * q.y + q.z * q.z);
+				double ex, ey, ez;
+				double sx = Math.Max(-1.0, Math.Min(1.0, -m12));
+				ex = Math.Asin(sx);
+				if (Math.Abs(sx) < 0.99999) {
+					ey = Math.Atan2(m02, m22);
+					ez = Math.Atan2(m10, m11);
+				} else {
+					ey = Math.Atan2(-m20, m00);
+					ez = 0;
+				}
+				return new Vector3(Deg360(ex), Deg360(ey), Deg360(ez));
+			}
+			set { this = Euler(value); }
+		}
+
+		static float Deg360(double rad) {
+			double d = rad * 180.0 / Math.PI;
+			d %= 360.0;
+			if (d < 0) d += 360.0;
+			float f = (float)d;
+			return f >= 360f || f == 0 ? 0f : f;
+		}
+
+		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+		internal static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {
+			Vector3 f = forward.normalized;
+			if (f.sqrMagnitude == 0) return identity;
+			Vector3 r = Vector3.Cross(upwards, f);
+			if (r.sqrMagnitude < 1e-12f) {
+				r = Vector3.right - f * Vector3.Dot(Vector3.right, f);
+				if (r.sqrMagnitude < 1e-12f) r = Vector3.Cross(Vector3.up, f);
+			}
+			r = r.normalized;
+			Vector3 u = Vector3.Cross(f, r);
+			return FromAxes(r, u, f);
+		}
+
+		// Rotation whose matrix columns are the given orthonormal axes.
+		internal static Quaternion FromAxes(Vector3 r, Vector3 u, Vector3 f) {
+			float m00 = r.x, m10 = r.y, m20 = r.z;
+			float m01 = u.x, m11 = u.y, m21 = u.z;
+			float m02 = f.x, m12 = f.y, m22 = f.z;
+			float t = m00 + m11 + m22;
+			Quaternion q;
+			if (t > 0) {
+				float s = (float)Math.Sqrt(t + 1) * 2;
+				q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+			} else if (m00 > m11 && m00 > m22) {
+				float s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2;
+				q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+			} else if (m11 > m22) {
+				float s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2;
+				q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+			} else {
+				float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2;
+				q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+			}
+			return q.normalized;
+		}
+
+		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
+
+		public static Quaternion Slerp(Quaternion from, Quaternion to, float t) {
+			t = Mathf.Clamp01(t);
+			float d = Dot(from, to);
+			if (d < 0) { d = -d; to = new Quaternion(-to.x, -to.y, -to.z, -to.w); }
+			float a, b;
+			if (d > 0.9995f) {
+				a = 1 - t; b = t;
+			} else {
+				double th = Math.Acos(d), s = Math.Sin(th);
+				a = (float)(Math.Sin((1 - t) * th) / s);
+				b = (float)(Math.Sin(t * th) / s);
+			}
+			return new Quaternion(a * from.x + b * to.x, a * from.y + b * to.y, a * from.z + b * to.z, a * from.w + b * to.w).normalized;
+		}
+
+		public static Quaternion operator *(Quaternion l, Quaternion r) {
+			return new Quaternion(
+				l.w * r.x + l.x * r.w + l.y * r.z - l.z * r.y,
+				l.w * r.y + l.y * r.w + l.z * r.x - l.x * r.z,
+				l.w * r.z + l.z * r.w + l.x * r.y - l.y * r.x,
+				l.w * r.w - l.x * r.x - l.y * r.y - l.z * r.z);
+		}
+
+		public static Vector3 operator *(Quaternion rotation, Vector3 point) {
+			float qx = rotation.x, qy = rotation.y, qz = rotation.z, qw = rotation.w;
+			// t = 2 * cross(q.xyz, v); v' = v + w * t + cross(q.xyz, t)
+			float tx = 2 * (qy * point.z - qz * point.y);
+			float ty = 2 * (qz * point.x - qx * point.z);
+			float tz = 2 * (qx * point.y - qy * point.x);
+			return new Vector3(
+				point.x + qw * tx + (qy * tz - qz * ty),
+				point.y + qw * ty + (qz * tx - qx * tz),
+				point.z + qw * tz + (qx * ty - qy * tx));
+		}
+
+		public override string ToString() {
+			return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", "
+				+ z.ToString("F1", CultureInfo.InvariantCulture) + ", " + w.ToString("F1", CultureInfo.InvariantCulture) + ")";
+		}
+	}
+
+	public struct Matrix4x4 {
+		internal float m00, m01, m02, m03;
+		internal float m10, m11, m12, m13;
+		internal float m20, m21, m22, m23;
+		internal float m30, m31, m32, m33;
+
+		internal float this[int row, int col] {
+			get {
+				switch (row * 4 + col) {
+					case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
+					case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
+					case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
+					case 12: return m30; case 13: return m31; case 14: return m32; case 15: return m33;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+			set {
+				switch (row * 4 + col) {
+					case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
+					case 4: m10 = value; break; case 5: m11 = value; break; case 6: m12 = value; break; case 7: m13 = value; break;
+					case 8: m20 = value; break; case 9: m21 = value; break; case 10: m22 = value; break; case 11: m23 = value; break;
+					case 12: m30 = value; break; case 13: m31 = value; break; case 14: m32 = value; break; case 15: m33 = value; break;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+		}
+
+		internal static Matrix4x4 identity {
+			get { Matrix4x4 m = new Matrix4x4(); m.m00 = 1; m.m11 = 1; m.m22 = 1; m.m33 = 1; return m; }
+		}
+		internal static Matrix4x4 zero { get { return new Matrix4x4(); } }
+
+		internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
+			Matrix4x4 m = new Matrix4x4();
+			Vector3 r = q * Vector3.right, u = q * Vector3.up, f = q * Vector3.forward;
+			m.m00 = r.x * s.x; m.m10 = r.y * s.x; m.m20 = r.z * s.x;
+			m.m01 = u.x * s.y; m.m11 = u.y * s.y; m.m21 = u.z * s.y;
+			m.m02 = f.x * s.z; m.m12 = f.y * s.z; m.m22 = f.z * s.z;
+			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z; m.m33 = 1;
+			return m;
+		}
+
+		internal Vector3 MultiplyPoint(Vector3 v) {
+			float px = m00 * v.x + m01 * v.y + m02 * v.z + m03;
+			float py = m10 * v.x + m11 * v.y + m12 * v.z + m13;
+			float pz = m20 * v.x + m21 * v.y + m22 * v.z + m23;
+			float pw = m30 * v.x + m31 * v.y + m32 * v.z + m33;
+			if (pw == 0) return new Vector3(px, py, pz);
+			return new Vector3(px / pw, py / pw, pz / pw);
+		}
+		internal Vector3 MultiplyPoint3x4(Vector3 v) {
+			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
+		}
+		internal Vector3 MultiplyVector(Vector3 v) {
+			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
+		internal Matrix4x4 inverse { get { return Inverse(this); } }
+		internal Matrix4x4 Inverse() { return Inverse(this); }
+
+		// General inverse by Gauss-Jordan elimination; a singular matrix gives the zero matrix, as in Unity.
+		internal static Matrix4x4 Inverse(Matrix4x4 m) {
+			double[,] a = new double[4, 8];
+			for (int r = 0; r < 4; r++) {
+				for (int c = 0; c < 4; c++) a[r, c] = m[r, c];
+				a[r, r + 4] = 1;
+			}
+			for (int c = 0; c < 4; c++) {
+				int p = c;
+				for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
+				if (Math.Abs(a[p, c]) < 1e-12) return zero;
+				if (p != c) for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
+				double d = a[c, c];
+				for (int k = 0; k < 8; k++) a[c, k] /= d;
+				for (int r = 0; r < 4; r++) {
+					if (r == c || a[r, c] == 0) continue;
+					double f = a[r, c];
+					for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
+				}
+			}
+			Matrix4x4 res = new Matrix4x4();
+			for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) res[r, c] = (float)a[r, c + 4];
+			return res;
+		}
+
+		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs) {
+			Matrix4x4 res = new Matrix4x4();
+			for (int r = 0; r < 4; r++) {
+				for (int c = 0; c < 4; c++) {
+					res[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
+				}
+			}
+			return res;
+		}
+
+		public override string ToString() {
+			string s = "";
+			for (int r = 0; r < 4; r++) {
+				for (int c = 0; c < 4; c++) s += this[r, c].ToString("F5", CultureInfo.InvariantCulture) + (c < 3 ? "\t" : "\n");
+			}
+			return s;
+		}
+	}
+
+	public struct Mathf {
+		public const float Infinity = float.PositiveInfinity;
+		internal const float NegativeInfinity = float.NegativeInfinity;
+		internal const float PI = (float)Math.PI;
+		internal const float Deg2Rad = PI / 180f;
+		internal const float Rad2Deg = 180f / PI;
+		internal const float Epsilon = float.Epsilon;
+
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Clamp(float value, float min, float max) {
+			if (value < min) return min;
+			if (value > max) return max;
+			return value;
+		}
+		public static float Clamp01(float value) { return Clamp(value, 0, 1); }
+		public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+
+		internal static float Min(float a, float b) { return a < b ? a : b; }
+		internal static int Max(int a, int b) { return a > b ? a : b; }
+		internal static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		internal static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		internal static float Sin(float f) { return (float)Math.Sin(f); }
+		internal static float Cos(float f) { return (float)Math.Cos(f); }
+		internal static float Tan(float f) { return (float)Math.Tan(f); }
+		internal static float Atan(float f) { return (float)Math.Atan(f); }
+		internal static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		internal static float Sign(float f) { return f >= 0 ? 1f : -1f; }
+		internal static float Floor(float f) { return (float)Math.Floor(f); }
+		internal static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		internal static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		internal static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
+		internal static bool Approximately(float a, float b) {
+			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
+		}
+	}
+
+	public struct Rect {
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
+
+		internal float xMin { get { return x; } }
+		internal float yMin { get { return y; } }
+		internal float xMax { get { return x + width; } }
+		internal float yMax { get { return y + height; } }
+		internal Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
+
+		public bool Contains(Vector2 point) {
+			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+		}
+		internal bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
+		internal bool Overlaps(Rect o) {
+			return o.x < x + width && o.x + o.width > x && o.y < y + height && o.y + o.height > y;
+		}
+
+		public override string ToString() {
+			CultureInfo ci = CultureInfo.InvariantCulture;
+			return "(x:" + x.ToString("F2", ci) + ", y:" + y.ToString("F2", ci) + ", width:" + width.ToString("F2", ci) + ", height:" + height.ToString("F2", ci) + ")";
+		}
+	}
+
+	public struct Bounds {
+		Vector3 m_Center;
+		Vector3 m_Extents;
+
+		internal Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
+
+		public Vector3 center { get { return m_Center; } internal set { m_Center = value; } }
+		internal Vector3 size { get { return m_Extents * 2; } set { m_Extents = value * 0.5f; } }
+		internal Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+		public Vector3 min { get { return m_Center - m_Extents; } internal set { SetMinMax(value, max); } }
+		public Vector3 max { get { return m_Center + m_Extents; } internal set { SetMinMax(min, value); } }
+
+		internal void SetMinMax(Vector3 min, Vector3 max) {
+			m_Extents = (max - min) * 0.5f;
+			m_Center = min + m_Extents;
+		}
+
+		internal bool Contains(Vector3 p) {
+			Vector3 lo = min, hi = max;
+			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
+		}
+		internal bool Intersects(Bounds b) {
+			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
+			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+		}
+		internal void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
+		internal void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+		internal void Expand(float amount) { m_Extents = m_Extents + Vector3.one * (amount * 0.5f); }
+
+		// Slab test; distance along the (normalized) ray to the entry point, 0 when the origin is inside.
+		internal bool IntersectRay(Ray ray, out float distance) {
+			distance = 0;
+			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
+			double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
+			for (int i = 0; i < 3; i++) {
+				double oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
+				double di = i == 0 ? d.x : i == 1 ? d.y : d.z;
+				double l = i == 0 ? lo.x : i == 1 ? lo.y : lo.z;
+				double h = i == 0 ? hi.x : i == 1 ? hi.y : hi.z;
+				if (Math.Abs(di) < 1e-12) {
+					if (oi < l || oi > h) return false;
+					continue;
+				}
+				double t1 = (l - oi) / di, t2 = (h - oi) / di;
+				if (t1 > t2) { double t = t1; t1 = t2; t2 = t; }
+				if (t1 > tmin) tmin = t1;
+				if (t2 < tmax) tmax = t2;
+				if (tmin > tmax) return false;
+			}
+			if (tmax < 0) return false;
+			distance = (float)Math.Max(tmin, 0);
+			return true;
+		}
+
+		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
+	}
+
+	public struct Color {
+		public float r;
+		public float g;
+		public float b;
+		public float a;
+
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		internal Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
+
+		public static Color red { get { return new Color(1, 0, 0, 1); } }
+		public static Color green { get { return new Color(0, 1, 0, 1); } }
+		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
+		internal static Color white { get { return new Color(1, 1, 1, 1); } }
+		internal static Color black { get { return new Color(0, 0, 0, 1); } }
+		internal static Color blue { get { return new Color(0, 0, 1, 1); } }
+		internal static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
+		internal static Color clear { get { return new Color(0, 0, 0, 0); } }
+
+		internal static Color Lerp(Color x, Color y, float t) {
+			t = Mathf.Clamp01(t);
+			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
+		}
+
+		public override bool Equals(object other) {
+			if (!(other is Color)) return false;
+			Color c = (Color)other;
+			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
+		}
+		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
+		public override string ToString() {
+			CultureInfo ci = CultureInfo.InvariantCulture;
+			return "RGBA(" + r.ToString("F3", ci) + ", " + g.ToString("F3", ci) + ", " + b.ToString("F3", ci) + ", " + a.ToString("F3", ci) + ")";
+		}
+	}
+
+	public struct Ray {
+		Vector3 m_Origin;
+		Vector3 m_Direction;
+
+		internal Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+		internal Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		internal Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+		internal Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+
+		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+	}
+
+	public sealed class Random {
+		static System.Random rng = new System.Random(1);
+
+		Random() { }
+
+		internal static void Seed(int seed) { rng = new System.Random(seed); }
+
+		// Uniform in [0, 1], both ends included.
+		internal static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
+
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+		public static int Range(int min, int max) {
+			if (min == max) return min;
+			if (max > min) return (int)(min + rng.NextInt64((long)max - min));
+			return (int)(min - rng.NextInt64((long)min - max));
+		}
+
+		public static Vector2 insideUnitCircle {
+			get {
+				double r = Math.Sqrt(rng.NextDouble()), t = rng.NextDouble() * 2 * Math.PI;
+				return new Vector2((float)(r * Math.Cos(t)), (float)(r * Math.Sin(t)));
+			}
+		}
+		internal static Vector3 insideUnitSphere {
+			get {
+				Vector3 v;
+				do {
+					v = new Vector3((float)(rng.NextDouble() * 2 - 1), (float)(rng.NextDouble() * 2 - 1), (float)(rng.NextDouble() * 2 - 1));
+				} while (v.sqrMagnitude > 1);
+				return v;
+			}
+		}
+	}
+}

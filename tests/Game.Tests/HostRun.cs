@@ -1,0 +1,33 @@
+using System.Diagnostics;
+
+namespace Game.Tests;
+
+// Runs the host program on a script, as a user would, and gives back what it printed.
+static class HostRun {
+	public static string NewDataDir() {
+		return Directory.CreateTempSubdirectory("game-test-").FullName;
+	}
+
+	public static string Run(string script, string dataDir = null) {
+		dataDir ??= NewDataDir();
+		string file = Path.Combine(dataDir, "script.txt");
+		File.WriteAllText(file, script);
+		ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "host.dll"));
+		start.ArgumentList.Add(file);
+		start.Environment["PERSISTENT_DATA_PATH"] = dataDir;
+		using Process p = Process.Start(start);
+		Task<string> err = p.StandardError.ReadToEndAsync();
+		string output = p.StandardOutput.ReadToEnd();
+		p.WaitForExit();
+		return output + err.Result;
+	}
+
+	public static string Pref(string dataDir, string key) {
+		string file = Path.Combine(dataDir, "PlayerPrefs.txt");
+		if(!File.Exists(file))
+			return null;
+		string line = File.ReadAllLines(file).FirstOrDefault(l => l.StartsWith(key + "\t"));
+		return line?.Substring(key.Length + 1);
+	}
+}
