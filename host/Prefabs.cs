@@ -86,7 +86,7 @@ static class Prefabs {
 		});
 		B.Add<SpawnSystemSurvival>(Child(root, "SpawnSystemSurvival", Vector3.zero), s => {
 			Spawner(s, 3000, 50);
-			s.secsUntilSpecialsCanSpawn = 20;
+			s.secsUntilSpecialsCanSpawn = 10;
 			s.normalZombieRarity = 60;
 			s.lungerRarity = 20;
 			s.spewerRarity = s.bloaterRarity = 10;

@@ -63,6 +63,7 @@ static class Program {
 			case "key": Input.QueueKey(rest); Frames(1); break;
 			case "type": Input.QueueText(rest); Frames(1); break;
 			case "shot": Console.WriteLine("-- screen at frame " + Time.frameCount + " --"); Console.Write(GUI.Dump()); break;
+			case "get": Get(a[1].Replace('_', ' '), a[2]); break;
 			default: Console.WriteLine("?? unknown command: " + line); break;
 			}
 		}
@@ -82,6 +83,22 @@ static class Program {
 			Tap(hit.Rect.x + hit.Rect.width / 2, hit.Rect.y + hit.Rect.height / 2);
 		else
 			Console.WriteLine("?? click: no control named " + name);
+	}
+
+	// Prints a field or property of a component of the object at that path (spaces in names as '_'),
+	// e.g. "get Player Player.HP", "get Player Transform.position", "get Player GameObject.active".
+	static void Get(string path, string member) {
+		GameObject go = GameObject.Find(path);
+		string[] m = member.Split('.');
+		object o = go == null ? null : m[0] == "GameObject" ? (object) go : go.transform.GetComponent(m[0]);
+		for(int i = 1; i < m.Length && o != null; i++) {
+			System.Type t = o.GetType();
+			System.Reflection.MemberInfo[] found = null;
+			for(; t != null && (found == null || found.Length == 0); t = t.BaseType)
+				found = t.GetMember(m[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			o = found.Length == 0 ? null : found[0] is System.Reflection.FieldInfo f ? f.GetValue(o) : ((System.Reflection.PropertyInfo) found[0]).GetValue(o);
+		}
+		Console.WriteLine("get " + path + " " + member + " = " + (o ?? "null"));
 	}
 
 	static bool Control(GUIRecord r) { return r.Kind == "Button" || r.Kind == "Toggle"; }
