@@ -56,6 +56,8 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
+			Physics.Reset();
+			Renderer.Reset();
 		}
 
 		internal static void Boot(string firstScene) {
