@@ -8,10 +8,8 @@ static class MapScenes {
 		List<string> codes = new List<string> { "Test" };
 		foreach(string[] list in MenuScenes.Maps)
 			codes.AddRange(list);
-		foreach(string code in codes) {
-			string c = code;
-			Engine.RegisterScene(c, () => Map(c));
-		}
+		foreach(string code in codes)
+			Engine.RegisterScene(code, () => Map(code));
 		Engine.RegisterScene("TestBed", TestBed);
 	}
 
@@ -24,7 +22,7 @@ static class MapScenes {
 	}
 
 	// What a map scene holds; GameData, TopScores (and the rest the menu leaves) come from the earlier scenes.
-	static void Map(string code) {
+	static void Map(string code, bool testBed = false) {
 		GameObject cam = B.Obj("Main Camera", null, "MainCamera");
 		cam.transform.position = new Vector3(0, 14, -9);
 		cam.transform.rotation = Quaternion.Euler(55, 0, 0);
@@ -33,7 +31,7 @@ static class MapScenes {
 		B.Add<GUILayer>(cam);
 		CamMovement camMovement = B.Add<CamMovement>(cam);
 		Box("Ground", "Ground", L("Ground"), new Vector3(0, -50, 0), new Vector3(200, 100, 200));
-		Box("AimPlane", "Untagged", 11, new Vector3(0, 1.2f, 0), new Vector3(200, 0.02f, 200), true);
+		Box("AimPlane", "Untagged", L("AimPlane"), new Vector3(0, 1.2f, 0), new Vector3(200, 0.02f, 200), true);
 		B.Obj("SpawnPoint", null, "Spawn").transform.position = new Vector3(0, 0.1f, 0);
 		B.Add<DropItems>(B.Obj("DropItems", null, "DropItems"));
 		B.Add<AimCoords>(B.Obj("AimCoords"));
@@ -67,7 +65,7 @@ static class MapScenes {
 			s.difficulties = Swipe("TS-Easy", "TS-Normal", "TS-Hard");
 			s.topScoresScrolling = scrolling;
 		});
-		Standalone();
+		Standalone(testBed);
 		B.Add<MapInitializer>(B.Obj("MapInitializer"), m => {
 			m.cam = camMovement;
 			m.nightMode = code.EndsWith("Night");
@@ -83,9 +81,16 @@ static class MapScenes {
 		return l;
 	}
 
-	// Started straight in a map (no splash before it): the kept objects the splash would have made.
-	static void Standalone() {
-		if(GameObject.Find("GameData") == null)
+	// Started straight in a map (no splash before it): the kept objects the splash would have made. The test bed's
+	// own GameData (no Persistence, kept only by its CrossHair) does not outlive the test bed.
+	static void Standalone(bool testBed) {
+		GameObject data = GameObject.Find("GameData");
+		if(data != null && data.GetComponent<Persistence>() == null && !testBed) {
+			data.name = "TestBedGameData";
+			Object.Destroy(data);
+			data = null;
+		}
+		if(data == null && !testBed)
 			Object.Instantiate(Prefabs.GameData()).name = "GameData";
 		if(GameObject.Find("TopScores") == null) {
 			GameObject top = B.Obj("TopScores");
@@ -94,15 +99,22 @@ static class MapScenes {
 		}
 	}
 
-	// The test bed: a map whose own GameData pieces (spawning off, not kept) serve its zombies when the menu's
-	// GameData is gone (GoToTestBed destroys it).
+	// The test bed: a map whose own GameData pieces (spawning off) serve its zombies when the menu's GameData is gone
+	// (GoToTestBed destroys it). The menu's idle loading screen, kept across the load, would never call back.
 	static void TestBed() {
 		if(GameObject.Find("GameData") == null) {
 			GameObject data = Prefabs.BuildGameData(false);
 			foreach(SpawnSystem s in data.GetComponentsInChildren(typeof(SpawnSystem)))
 				s.enableSpawning = false;
 		}
-		Map("TestBed");
+		foreach(string name in new[] { "MenuLoadingScreenFull", "MenuLoadingScreenFree" }) {
+			GameObject idle = GameObject.Find(name);
+			if(idle != null && !idle.GetComponent<LoadingScreen>().HasStarted()) {
+				idle.name = "Idle" + name;
+				Object.Destroy(idle);
+			}
+		}
+		Map("TestBed", true);
 		B.Add<TestBed>(B.Obj("TestBed"), t => {
 			t.mode = GameMode.Survival;
 			t.useRagdolls = false;

@@ -223,7 +223,7 @@ static class Prefabs {
 		}).GetComponent<Rigidbody>();
 	}
 
-	public static GameObject Player(string code) {
+	static GameObject PlayerPrefab(string code) {
 		GameObject go = B.Obj(code, null, "Player", 0);
 		B.Add<CharacterController>(go, c => { c.radius = 0.4f; c.height = 2f; c.center = new Vector3(0, 1, 0); });
 		B.Add<AudioSource>(go);
@@ -258,7 +258,7 @@ static class Prefabs {
 	}
 
 	// The zombie prefab registered at Zombies/<NoRagdoll|WithRagdoll>/<type>.
-	public static GameObject Zombie(string type, bool ragdoll) {
+	public static GameObject ZombiePrefab(string type, bool ragdoll) {
 		Register();
 		return zombies[(ragdoll ? "WithRagdoll/" : "NoRagdoll/") + type];
 	}
@@ -401,7 +401,7 @@ static class Prefabs {
 				Engine.RegisterResource("Gui/" + res + "/Weapons/" + icon, B.Tex(icon, (int)(48 * s), (int)(48 * s)));
 		}
 		foreach(string code in Characters) {
-			B.Prefab("Player/NoRagdoll/" + code, () => Player(code));
+			B.Prefab("Player/NoRagdoll/" + code, () => PlayerPrefab(code));
 			foreach(string t in Taunts)
 				Engine.RegisterResource("Taunts/" + code + "/" + t, B.Clip(code + "-" + t));
 		}
