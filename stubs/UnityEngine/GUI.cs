@@ -197,7 +197,9 @@ namespace UnityEngine {
 
 		public static string TextField(Rect position, string text) {
 			string t = text ?? "";
-			if(!textUsed && Input.text != null) {
+			if(!textUsed && (Input.text != null || Input.GetKeyDown("backspace"))) {
+				if(Input.GetKeyDown("backspace") && t.Length > 0)
+					t = t.Substring(0, t.Length - 1);
 				t += Input.text;
 				textUsed = true;
 			}
