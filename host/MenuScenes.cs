@@ -75,6 +75,7 @@ static class MenuScenes {
 		cam.GetComponent<LoadingScreen>().levelToLoad = "3-MainMenu";
 		B.Add<GameDataInitializer>(B.Obj("GameDataInitializer"), i => i.gameData = Prefabs.GameData());
 		B.Add<PlayerResults>(B.Obj("PlayerResults"));
+		B.Add<MousePointer>(B.Obj("MousePointer"), p => p.cursorImage = B.Tex("Cursor", 32, 32));
 		GameObject top = B.Obj("TopScores");
 		B.Add<LocalTopScores>(top);
 		B.Add<Persistence>(top);
@@ -293,5 +294,19 @@ static class MenuScenes {
 		B.Add<Animation>(by).AddClip("Idle", 2f);
 		B.Add<Bystander>(by);
 		B.Add<GoToTestBed>(B.Obj("GoToTestBed"), t => t.guiSkin = new GUISkin());
+		// Scenery of two fences sharing a material, merged by CombineChildren; a frame-rate readout; orientation.
+		GameObject scenery = B.Obj("Scenery");
+		scenery.transform.position = new Vector3(0, 0, 6);
+		B.Add<CombineChildren>(scenery);
+		Material wood = new Material("Wood");
+		foreach(float x in new[] { -4f, 4f }) {
+			GameObject fence = B.Obj("Fence", scenery.transform);
+			fence.transform.localPosition = new Vector3(x, 0, 0);
+			B.Add<MeshFilter>(fence).sharedMesh = new Mesh { vertices = new[] { new Vector3(-1, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(-1, 1, 0) },
+				uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) }, triangles = new List<int[]> { new[] { 0, 2, 1, 0, 3, 2 } } };
+			B.Add<MeshRenderer>(fence).materials = new[] { wood };
+		}
+		B.Add<GUIText>(B.Obj("FramerateDisplay")).gameObject.AddComponent(typeof(FramerateDisplay));
+		B.Add<DeviceOrientationSwitcher>(cam);
 	}
 }

@@ -43,7 +43,7 @@ static class Program {
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot.
+	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot, get, audio, orient.
 	internal static void Run(string[] lines) {
 		foreach(string raw in lines) {
 			string line = raw.Trim();
@@ -64,6 +64,8 @@ static class Program {
 			case "type": Input.QueueText(rest); Frames(1); break;
 			case "shot": Console.WriteLine("-- screen at frame " + Time.frameCount + " --"); Console.Write(GUI.Dump()); break;
 			case "get": Get(a[1].Replace('_', ' '), a[2]); break;
+			case "orient": Input.deviceOrientation = (DeviceOrientation) Enum.Parse(typeof(DeviceOrientation), a[1]); Frames(1); break;
+			case "audio": foreach(string l in AudioSource.log) Console.WriteLine("audio: " + l); AudioSource.log.Clear(); break;
 			default: Console.WriteLine("?? unknown command: " + line); break;
 			}
 		}
@@ -86,17 +88,23 @@ static class Program {
 	}
 
 	// Prints a field or property of a component of the object at that path (spaces in names as '_'),
-	// e.g. "get Player Player.HP", "get Player Transform.position", "get Player GameObject.active".
+	// e.g. "get Player Player.HP", "get Player Transform.position", "get Player GameObject.active";
+	// a number picks an element ("MeshFilter.mesh.vertices.0"); path "-" reads a class's static
+	// member ("get - Screen.orientation", "get - Mode.currentGameMode").
 	static void Get(string path, string member) {
 		GameObject go = GameObject.Find(path);
 		string[] m = member.Split('.');
+		System.Type st = path == "-" ? typeof(Mode).Assembly.GetType(m[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + m[0]) : null;
 		object o = go == null ? null : m[0] == "GameObject" ? (object) go : go.transform.GetComponent(m[0]);
-		for(int i = 1; i < m.Length && o != null; i++) {
-			System.Type t = o.GetType();
+		for(int i = 1; i < m.Length && (o != null || st != null); i++, st = null) {
+			System.Type t = st ?? o.GetType();
 			System.Reflection.MemberInfo[] found = null;
 			for(; t != null && (found == null || found.Length == 0); t = t.BaseType)
-				found = t.GetMember(m[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-			o = found.Length == 0 ? null : found[0] is System.Reflection.FieldInfo f ? f.GetValue(o) : ((System.Reflection.PropertyInfo) found[0]).GetValue(o);
+				found = t.GetMember(m[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if(o is System.Collections.IList list && int.TryParse(m[i], out int k))
+				o = k < list.Count ? list[k] : null;
+			else
+				o = found.Length == 0 ? null : found[0] is System.Reflection.FieldInfo f ? f.GetValue(o) : ((System.Reflection.PropertyInfo) found[0]).GetValue(o);
 		}
 		Console.WriteLine("get " + path + " " + member + " = " + (o ?? "null"));
 	}
