@@ -114,7 +114,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play(string animation) { return Play(animation, 0); }
 

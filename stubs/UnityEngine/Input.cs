@@ -69,7 +69,6 @@ namespace UnityEngine {
 			return k >= queue.Count || !queue[k].touches.Exists(t => t.finger == finger);
 		}
 
-		internal static int QueuedFrames { get { return queue.Count; } }
 
 		internal static void QueueTouch(TouchPhase phase, float x, float yFromTop, int fingerId = 0) {
 			int k = 0;

@@ -77,8 +77,6 @@ namespace UnityEngine {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		internal static Vector3 Mul(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		internal static Vector3 Div(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 		internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 		internal static Vector3 Project(Vector3 v, Vector3 onNormal) {
@@ -89,12 +87,6 @@ namespace UnityEngine {
 			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			if (d < 1e-15f) return 0;
 			return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * 180.0 / Math.PI);
-		}
-		internal static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta) {
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDelta || m == 0) return target;
-			return current + d * (maxDelta / m);
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -376,9 +368,6 @@ namespace UnityEngine {
 		public const float Infinity = float.PositiveInfinity;
 		internal const float NegativeInfinity = float.NegativeInfinity;
 		internal const float PI = (float)Math.PI;
-		internal const float Deg2Rad = PI / 180f;
-		internal const float Rad2Deg = 180f / PI;
-		internal const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Clamp(float value, float min, float max) {
@@ -400,16 +389,10 @@ namespace UnityEngine {
 		internal static float Sin(float f) { return (float)Math.Sin(f); }
 		internal static float Cos(float f) { return (float)Math.Cos(f); }
 		internal static float Tan(float f) { return (float)Math.Tan(f); }
-		internal static float Atan(float f) { return (float)Math.Atan(f); }
 		internal static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		internal static float Sign(float f) { return f >= 0 ? 1f : -1f; }
 		internal static float Floor(float f) { return (float)Math.Floor(f); }
-		internal static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		internal static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		internal static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
-		internal static bool Approximately(float a, float b) {
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
-		}
 	}
 
 	public struct Rect {
@@ -420,19 +403,12 @@ namespace UnityEngine {
 
 		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 
-		internal float xMin { get { return x; } }
-		internal float yMin { get { return y; } }
-		internal float xMax { get { return x + width; } }
-		internal float yMax { get { return y + height; } }
 		internal Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 
 		public bool Contains(Vector2 point) {
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
 		internal bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-		internal bool Overlaps(Rect o) {
-			return o.x < x + width && o.x + o.width > x && o.y < y + height && o.y + o.height > y;
-		}
 
 		public override string ToString() {
 			CultureInfo ci = CultureInfo.InvariantCulture;
@@ -461,38 +437,11 @@ namespace UnityEngine {
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
-		internal bool Intersects(Bounds b) {
-			Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
-			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
-		}
 		internal void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
 		internal void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		internal void Expand(float amount) { m_Extents = m_Extents + Vector3.one * (amount * 0.5f); }
 
 		// Slab test; distance along the (normalized) ray to the entry point, 0 when the origin is inside.
-		internal bool IntersectRay(Ray ray, out float distance) {
-			distance = 0;
-			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
-			double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
-			for (int i = 0; i < 3; i++) {
-				double oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
-				double di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-				double l = i == 0 ? lo.x : i == 1 ? lo.y : lo.z;
-				double h = i == 0 ? hi.x : i == 1 ? hi.y : hi.z;
-				if (Math.Abs(di) < 1e-12) {
-					if (oi < l || oi > h) return false;
-					continue;
-				}
-				double t1 = (l - oi) / di, t2 = (h - oi) / di;
-				if (t1 > t2) { double t = t1; t1 = t2; t2 = t; }
-				if (t1 > tmin) tmin = t1;
-				if (t2 < tmax) tmax = t2;
-				if (tmin > tmax) return false;
-			}
-			if (tmax < 0) return false;
-			distance = (float)Math.Max(tmin, 0);
-			return true;
-		}
 
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
@@ -509,10 +458,7 @@ namespace UnityEngine {
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		internal static Color white { get { return new Color(1, 1, 1, 1); } }
 		internal static Color black { get { return new Color(0, 0, 0, 1); } }
-		internal static Color blue { get { return new Color(0, 0, 1, 1); } }
-		internal static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		internal static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		internal static Color Lerp(Color x, Color y, float t) {
@@ -540,7 +486,6 @@ namespace UnityEngine {
 
 		internal Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		internal Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		internal Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}
@@ -566,15 +511,6 @@ namespace UnityEngine {
 			get {
 				double r = Math.Sqrt(rng.NextDouble()), t = rng.NextDouble() * 2 * Math.PI;
 				return new Vector2((float)(r * Math.Cos(t)), (float)(r * Math.Sin(t)));
-			}
-		}
-		internal static Vector3 insideUnitSphere {
-			get {
-				Vector3 v;
-				do {
-					v = new Vector3((float)(rng.NextDouble() * 2 - 1), (float)(rng.NextDouble() * 2 - 1), (float)(rng.NextDouble() * 2 - 1));
-				} while (v.sqrMagnitude > 1);
-				return v;
 			}
 		}
 	}

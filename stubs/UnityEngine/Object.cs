@@ -269,7 +269,6 @@ namespace UnityEngine {
 		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.Inverse(); } }
 
 		internal Transform Root() { return (object)par == null ? this : par.Root(); }
-		internal Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 		public void Translate(float x, float y, float z) { position = position + TransformDirection(new Vector3(x, y, z)); }
