@@ -122,5 +122,14 @@ static class MapScenes {
 			t.normalZombieCount = 5;
 			t.bloaterCount = t.spewerCount = t.bruteCount = 1;
 		});
+		// The debug camera rig (desktop only): moves and turns at the root, tilts below it, zooms at the end.
+		GameObject rig = B.Obj("DebugCamera"), tilt = B.Obj("Tilt", rig.transform), zoom = B.Obj("Zoom", tilt.transform);
+		rig.transform.position = new Vector3(0, 10, 0);
+		tilt.transform.rotation = Quaternion.Euler(45, 0, 0);
+		zoom.transform.localPosition = new Vector3(0, 0, -20);
+		B.Add<RTSCamMovement>(rig);
+		B.Add<CamRotLeftRight>(rig);
+		B.Add<CamRotUpDown>(tilt);
+		B.Add<CamZoom>(zoom);
 	}
 }

@@ -81,10 +81,9 @@ static class MenuScenes {
 		Func<EnemyType, int, EnemyGroup> G = (t, n) => new EnemyGroup { enemyType = t, quantity = n };
 		Func<EnemyGroup[], Wave> W = g => new Wave { enemyGroup = g };
 		B.Add<Campaign>(B.Obj("AssaultCampaign"), c => c.stage = new[] {
-			new Stage { map = "Suburbs", wave = new[] { W(new[] { G(EnemyType.Normal, 5) }), W(new[] { G(EnemyType.Normal, 5), G(EnemyType.Lunger, 2) }) } },
-			new Stage { map = "Farm", wave = new[] { W(new[] { G(EnemyType.Normal, 6), G(EnemyType.Spewer, 1) }), W(new[] { G(EnemyType.Bloater, 2), G(EnemyType.Normal, 6) }) } },
-			new Stage { map = "Mall", wave = new[] { W(new[] { G(EnemyType.Normal, 8), G(EnemyType.Brute, 1) }),
-				W(new[] { G(EnemyType.Lunger, 4), G(EnemyType.CloudSpewer, 1), G(EnemyType.FastBloater, 1), G(EnemyType.Brute, 1) }) } },
+			new Stage { map = "Suburbs", wave = new[] { W(new[] { G(EnemyType.Normal, 2) }), W(new[] { G(EnemyType.Normal, 1), G(EnemyType.Lunger, 1) }) } },
+			new Stage { map = "Farm", wave = new[] { W(new[] { G(EnemyType.Normal, 2) }), W(new[] { G(EnemyType.Bloater, 1), G(EnemyType.Normal, 1) }) } },
+			new Stage { map = "Mall", wave = new[] { W(new[] { G(EnemyType.Normal, 2) }), W(new[] { G(EnemyType.Lunger, 2) }) } },
 		});
 	}
 

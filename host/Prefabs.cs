@@ -92,7 +92,7 @@ static class Prefabs {
 			s.spewerRarity = s.bloaterRarity = 10;
 			s.rapidSpewerRarity = s.CloudSpewerRarity = s.fastBloaterRarity = s.CloudBloaterRarity = s.bruteRarity = 5;
 		});
-		B.Add<SpawnSystemAssault>(Child(root, "SpawnSystemAssault", Vector3.zero), s => Spawner(s, 4000, 100));
+		B.Add<SpawnSystemAssault>(Child(root, "SpawnSystemAssault", Vector3.zero), s => { Spawner(s, 4000, 100); s.useNormalZombieCache = true; });
 		GameObject music = Child(root, "MusicControl", Vector3.zero);
 		B.Add<AudioSource>(music);
 		B.Add<MusicControl>(music, m => {

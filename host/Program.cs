@@ -43,7 +43,7 @@ static class Program {
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot.
+	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot, get, find, axis.
 	internal static void Run(string[] lines) {
 		foreach(string raw in lines) {
 			string line = raw.Trim();
@@ -64,6 +64,8 @@ static class Program {
 			case "type": Input.QueueText(rest); Frames(1); break;
 			case "shot": Console.WriteLine("-- screen at frame " + Time.frameCount + " --"); Console.Write(GUI.Dump()); break;
 			case "get": Get(a[1].Replace('_', ' '), a[2]); break;
+			case "find": Find(rest); break;
+			case "axis": Input.axes[a[1].Replace('_', ' ')] = F(a[2]); break;
 			default: Console.WriteLine("?? unknown command: " + line); break;
 			}
 		}
@@ -95,10 +97,18 @@ static class Program {
 			System.Type t = o.GetType();
 			System.Reflection.MemberInfo[] found = null;
 			for(; t != null && (found == null || found.Length == 0); t = t.BaseType)
-				found = t.GetMember(m[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				found = t.GetMember(m[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
 			o = found.Length == 0 ? null : found[0] is System.Reflection.FieldInfo f ? f.GetValue(o) : ((System.Reflection.PropertyInfo) found[0]).GetValue(o);
 		}
 		Console.WriteLine("get " + path + " " + member + " = " + (o ?? "null"));
+	}
+
+	// Prints how many active objects have the text in their name, then each one's name and position.
+	static void Find(string text) {
+		System.Collections.Generic.List<GameObject> found = Engine.Live.FindAll(go => go.isActive && !go.destroyed && go.name.Contains(text));
+		Console.WriteLine("find " + text + " = " + found.Count);
+		foreach(GameObject go in found)
+			Console.WriteLine("  " + go.name + " " + go.transform.position);
 	}
 
 	static bool Control(GUIRecord r) { return r.Kind == "Button" || r.Kind == "Toggle"; }

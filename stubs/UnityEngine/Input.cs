@@ -55,7 +55,9 @@ namespace UnityEngine {
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static DeviceOrientation deviceOrientation { get; internal set; } = DeviceOrientation.LandscapeLeft;
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static float GetAxis(string axisName) { return 0f; }
+		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+		// Axis values the host holds until it changes them (mouse, scroll wheel, arrow keys, modifier buttons).
+		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static bool GetButtonUp(string buttonName) { return keys.Contains(buttonName); }
 		public static bool GetKeyDown(string name) { return keys.Contains(name); }
 
@@ -147,6 +149,7 @@ namespace UnityEngine {
 			held.Clear();
 			touches.Clear();
 			keys.Clear();
+			axes.Clear();
 			text = null;
 			hasClick = false;
 			mouse = new Vector3(0, 0, 0);
