@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
@@ -10,8 +11,9 @@ static class Program {
 	const int DefaultFrames = 300;
 	static bool registered;
 
+	// host [script [scene]]: the scene, when given, is started straight instead of the boot scene.
 	static int Main(string[] args) {
-		Start();
+		Start(args.Length > 1 ? args[1] : MenuScenes.Boot);
 		if(args.Length > 0)
 			Run(File.ReadAllLines(args[0]));
 		else {
@@ -43,7 +45,7 @@ static class Program {
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot.
+	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot, get, set.
 	internal static void Run(string[] lines) {
 		foreach(string raw in lines) {
 			string line = raw.Trim();
@@ -64,6 +66,7 @@ static class Program {
 			case "type": Input.QueueText(rest); Frames(1); break;
 			case "shot": Console.WriteLine("-- screen at frame " + Time.frameCount + " --"); Console.Write(GUI.Dump()); break;
 			case "get": Get(a[1].Replace('_', ' '), a[2]); break;
+			case "set": Set(a[1].Replace('_', ' '), a[2], a[3]); break;
 			default: Console.WriteLine("?? unknown command: " + line); break;
 			}
 		}
@@ -85,20 +88,62 @@ static class Program {
 			Console.WriteLine("?? click: no control named " + name);
 	}
 
-	// Prints a field or property of a component of the object at that path (spaces in names as '_'),
-	// e.g. "get Player Player.HP", "get Player Transform.position", "get Player GameObject.active".
-	static void Get(string path, string member) {
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	static MemberInfo Find(object o, string name) {
+		MemberInfo[] found = null;
+		for(System.Type t = o.GetType(); t != null && (found == null || found.Length == 0); t = t.BaseType)
+			found = t.GetMember(name, Members);
+		return found.Length == 0 ? null : found[0];
+	}
+
+	static object Parse(string s, System.Type t) {
+		return t.IsEnum ? System.Enum.Parse(t, s) : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+	}
+
+	// Walks the first n names of "Component.member.member" from the object at that path (spaces in names as '_'); a
+	// "[key]" after a name indexes it, e.g. "Player.HP", "GameObject.active", "Animation[Idle].enabled".
+	static object Walk(string path, string[] m, int n) {
 		GameObject go = GameObject.Find(path);
-		string[] m = member.Split('.');
-		object o = go == null ? null : m[0] == "GameObject" ? (object) go : go.transform.GetComponent(m[0]);
-		for(int i = 1; i < m.Length && o != null; i++) {
-			System.Type t = o.GetType();
-			System.Reflection.MemberInfo[] found = null;
-			for(; t != null && (found == null || found.Length == 0); t = t.BaseType)
-				found = t.GetMember(m[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-			o = found.Length == 0 ? null : found[0] is System.Reflection.FieldInfo f ? f.GetValue(o) : ((System.Reflection.PropertyInfo) found[0]).GetValue(o);
+		object o = go == null ? null : (object) go;
+		for(int i = 0; i < n && o != null; i++) {
+			string name = m[i], key = null;
+			if(name.EndsWith("]")) {
+				key = name.Substring(name.IndexOf('[') + 1).TrimEnd(']');
+				name = name.Substring(0, name.IndexOf('['));
+			}
+			if(i == 0)
+				o = name == "GameObject" ? o : go.transform.GetComponent(name);
+			else {
+				MemberInfo f = Find(o, name);
+				o = f is FieldInfo fi ? fi.GetValue(o) : f is PropertyInfo p ? p.GetValue(o) : null;
+			}
+			if(key != null && o != null) {
+				PropertyInfo item = o.GetType().GetProperty("Item");
+				o = item.GetValue(o, new[] { Parse(key, item.GetIndexParameters()[0].ParameterType) });
+			}
 		}
-		Console.WriteLine("get " + path + " " + member + " = " + (o ?? "null"));
+		return o;
+	}
+
+	// Prints a field or property of a component (private too), e.g. "get Player Player.HP".
+	static void Get(string path, string member) {
+		string[] m = member.Split('.');
+		Console.WriteLine("get " + path + " " + member + " = " + (Walk(path, m, m.Length) ?? "null"));
+	}
+
+	// Sets a field or property of a component as the editor's inspector would, e.g. which items a map's DropItems
+	// may drop: "set DropItems DropItems.spawnFrag False".
+	static void Set(string path, string member, string value) {
+		string[] m = member.Split('.');
+		object o = Walk(path, m, m.Length - 1);
+		MemberInfo f = o == null ? null : Find(o, m[m.Length - 1]);
+		if(f is FieldInfo fi)
+			fi.SetValue(o, Parse(value, fi.FieldType));
+		else if(f is PropertyInfo p)
+			p.SetValue(o, Parse(value, p.PropertyType));
+		else
+			Console.WriteLine("?? set: no " + member + " at " + path);
 	}
 
 	static bool Control(GUIRecord r) { return r.Kind == "Button" || r.Kind == "Toggle"; }

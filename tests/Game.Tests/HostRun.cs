@@ -8,13 +8,15 @@ static class HostRun {
 		return Directory.CreateTempSubdirectory("game-test-").FullName;
 	}
 
-	public static string Run(string script, string dataDir = null) {
+	public static string Run(string script, string dataDir = null, string scene = null) {
 		dataDir ??= NewDataDir();
 		string file = Path.Combine(dataDir, "script.txt");
 		File.WriteAllText(file, script);
 		ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "host.dll"));
 		start.ArgumentList.Add(file);
+		if(scene != null)
+			start.ArgumentList.Add(scene);
 		start.Environment["PERSISTENT_DATA_PATH"] = dataDir;
 		using Process p = Process.Start(start);
 		Task<string> err = p.StandardError.ReadToEndAsync();
