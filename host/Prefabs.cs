@@ -353,6 +353,15 @@ static class Prefabs {
 			B.Add<GUITexture>(j, t => { t.texture = B.Tex(j.name, size, size); t.pixelInset = new Rect(pad, pad, size, size); });
 			B.Add<Joystick>(j, k => k.extentsRect = new Rect(0, 0, ext, ext));
 		}
+		// The weapon and grenade lists' icons (drawn by Player): buttons with no message, so touches on them do not aim.
+		int iw = (int)(64 * s), ih = (int)(48 * s), gw = (int)(48 * s);
+		Rect[] icons = { new Rect(w - iw - gw - 4, h - 5 - ih, iw, ih), new Rect(w - gw - 4, h - 5 - ih, gw, ih) };
+		for(int i = 0; i < icons.Length; i++) {
+			Rect r = icons[i];
+			GameObject icon = Child(root, i == 0 ? "WeaponListButton" : "GrenadeListButton", Vector3.zero);
+			B.Add<GUITexture>(icon, t => t.pixelInset = r);
+			B.Add<GuiButton>(icon);
+		}
 		GameObject pause = Child(root, "PauseButton", Vector3.zero);
 		B.Add<GUITexture>(pause, t => { t.texture = B.Tex("PauseButton", btn, btn); t.pixelInset = new Rect(w / 2 - btn / 2, h - btn - 4, btn, btn); });
 		B.Add<GuiButton>(pause, b => { b.target = root; b.message = "TogglePauseGame"; });
