@@ -382,7 +382,9 @@ namespace UnityEngine {
 			Vector3 done = Sweep(movers, boxes, solids, motion, new List<Collider>(), out blocked);
 			rb.transform.position = rb.transform.position + push + done;
 			Vector3 v = rb.velocity;
-			rb.velocity = new Vector3((blocked & 1) != 0 ? 0 : v.x, (blocked & 2) != 0 ? 0 : v.y, (blocked & 4) != 0 ? 0 : v.z);
+			// Resting on something below: friction stops it sliding.
+			bool grounded = (blocked & 2) != 0 && v.y <= 0;
+			rb.velocity = new Vector3((blocked & 1) != 0 || grounded ? 0 : v.x, (blocked & 2) != 0 ? 0 : v.y, (blocked & 4) != 0 || grounded ? 0 : v.z);
 			HashSet<Collider> mine = new HashSet<Collider>(own);
 			HashSet<long> before = new HashSet<long>();
 			foreach(long k in new List<long>(contacts.Keys))
