@@ -165,4 +165,15 @@ public class CombatTests {
 		Assert.Contains("== scene 3-MainMenu ==", o);
 		Assert.Contains(next, shots[2]);
 	}
+
+	// In assault, Restart replays the stage the player died in.
+	[Fact]
+	public void AssaultRestartReplaysTheSameStage() {
+		string o = HostRun.Run("frames 150\nclick Button-Play\nclick Mode-Assault\nclick Button-Ok\nclick Button-Start\nframes 1800\n" +
+			"get Male(Clone) Player.HP\nclick Button-Restart\nframes 300\nget Male(Clone) Player.HP\nget AssaultCampaign Campaign.currentStage");
+		Assert.Equal("0", Get(o, P + "HP", 0));
+		Assert.Equal(2, o.Split("== scene Suburbs ==").Length - 1);
+		Assert.Equal("100", Get(o, P + "HP"));
+		Assert.Equal("0", Get(o, "AssaultCampaign Campaign.currentStage"));
+	}
 }

@@ -91,7 +91,9 @@ public class LevelTests {
 	[Fact]
 	public void AssaultWavesStagesAndCampaignWin() {
 		string stage = Sweep(200) + $"get AssaultCampaign Campaign.currentStage\nget {SpawnerAssault}currentWaveIndex\nshot\n";
-		string output = HostRun.Run(Assault + "frames 200\n" + stage + "click Button-NextArea\nframes 250\n" + stage + "click Button-NextArea\nframes 250\n" + stage);
+		string dir = HostRun.NewDataDir();
+		string output = HostRun.Run(Assault + "frames 200\n" + stage + "click Button-NextArea\nframes 250\n" + stage + "click Button-NextArea\nframes 250\n" + stage
+			+ "click Button-SubmitScore\nframes 10\n", dir);
 		Assert.Equal(new[] { 0, 1, 2 }, Ints(output, "get AssaultCampaign Campaign.currentStage"));
 		Assert.Equal(new[] { 1, 1, 1 }, Ints(output, $"get {SpawnerAssault}currentWaveIndex"));
 		string[] screens = output.Split("-- screen at");
@@ -99,6 +101,8 @@ public class LevelTests {
 		Assert.Contains("<Title-CampaignComplete>", screens[3]);
 		Assert.Contains("[Button-SubmitScore]", screens[3]);
 		Assert.Contains("[Button-Quit]", screens[3]);
+		// A won campaign submits its time too, not only its score.
+		Assert.Equal(2, File.ReadAllLines(Path.Combine(dir, "TopScoreAssaultTimeEasy.txt")).Length);
 	}
 
 	// The pause button is a GuiButton on the HUD sending TogglePauseGame to InGameMenuGui.
