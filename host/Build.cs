@@ -23,8 +23,9 @@ static class B {
 		return new Texture2D(name, w, h);
 	}
 
-	public static AudioClip Clip(string name) {
-		return new AudioClip(name);
+	// A clip of no length plays until stopped (music); a spoken one ends after its length.
+	public static AudioClip Clip(string name, float length = 0f) {
+		return new AudioClip(name, length);
 	}
 
 	// Builds an asset (not in the scene, never updated) and registers it for Resources.Load.

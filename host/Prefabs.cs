@@ -15,7 +15,7 @@ static class Prefabs {
 
 	static int L(string name) { return LayerMask.NameToLayer(name); }
 
-	static AudioClip[] Clips(params string[] names) { return Array.ConvertAll(names, B.Clip); }
+	static AudioClip[] Clips(params string[] names) { return Array.ConvertAll(names, n => B.Clip(n)); }
 
 	static Animation Anim(GameObject go, float length, params string[] clips) {
 		Animation a = B.Add<Animation>(go);
@@ -412,7 +412,7 @@ static class Prefabs {
 		foreach(string code in Characters) {
 			B.Prefab("Player/NoRagdoll/" + code, () => PlayerPrefab(code));
 			foreach(string t in Taunts)
-				Engine.RegisterResource("Taunts/" + code + "/" + t, B.Clip(code + "-" + t));
+				Engine.RegisterResource("Taunts/" + code + "/" + t, B.Clip(code + "-" + t, 2f));
 		}
 		foreach(string type in ZombieTypes)
 			foreach(bool ragdoll in new[] { false, true }) {
