@@ -5,11 +5,8 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
-
 static class Program {
 	const int DefaultFrames = 300;
-	static bool registered;
 
 	// host [script [scene]]: the scene, when given, is started straight instead of the boot scene.
 	static int Main(string[] args) {
@@ -24,21 +21,16 @@ static class Program {
 	}
 
 	// Sets up the device and boots the first scene (the one holding Loading).
-	internal static void Start(string firstScene = MenuScenes.Boot, int seed = 1) {
+	static void Start(string firstScene) {
 		Screen.width = 480;
 		Screen.height = 320;
-		UnityEngine.Random.Seed(seed);
-		if(!registered) {
-			MenuScenes.Register();
-			MapScenes.Register();
-			registered = true;
-		}
-		Input.Reset();
-		GUI.Reset();
+		UnityEngine.Random.Seed(1);
+		MenuScenes.Register();
+		MapScenes.Register();
 		Engine.Boot(firstScene);
 	}
 
-	internal static void Frames(int n) {
+	static void Frames(int n) {
 		for(int i = 0; i < n; i++)
 			Engine.Step();
 	}
@@ -46,7 +38,7 @@ static class Program {
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	// Runs script lines, one command a line: frames, tap, click, drag, touch, key, type, shot, get, set, audio, orient, find, axis.
-	internal static void Run(string[] lines) {
+	static void Run(string[] lines) {
 		foreach(string raw in lines) {
 			string line = raw.Trim();
 			if(line == "" || line.StartsWith("#"))
