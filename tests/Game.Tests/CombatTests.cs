@@ -27,8 +27,8 @@ public class CombatTests {
 
 	// The value printed by the n-th "get" of that path and member (counted from 0; -1: the last).
 	static string Get(string output, string what, int n = -1) {
-		string[] found = output.Split('\n').Where(l => l.StartsWith("get " + what + " = ")).ToArray();
-		return found[n < 0 ? found.Length - 1 : n].Substring(what.Length + 7).Trim();
+		List<string> found = HostRun.Values(output, "get " + what);
+		return found[n < 0 ? found.Count - 1 : n];
 	}
 
 	static float X(string output, string what, int n = -1) {

@@ -25,6 +25,16 @@ static class HostRun {
 		return output + err.Result;
 	}
 
+	// The screens printed by "shot", in order.
+	public static string[] Shots(string output) {
+		return output.Split("-- screen at frame ").Skip(1).ToArray();
+	}
+
+	// The values printed by each "get PATH member" (or "find TEXT") line that starts so, in order.
+	public static List<string> Values(string output, string line) {
+		return output.Split('\n').Where(l => l.StartsWith(line + " = ")).Select(l => l.Substring(line.Length + 3).Trim()).ToList();
+	}
+
 	public static string Pref(string dataDir, string key) {
 		string file = Path.Combine(dataDir, "PlayerPrefs.txt");
 		if(!File.Exists(file))

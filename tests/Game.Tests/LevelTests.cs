@@ -24,9 +24,7 @@ public class LevelTests {
 	}
 
 	// The values printed by each "get PATH member" (or counts by "find TEXT"), in order.
-	static List<string> Got(string output, string what) {
-		return Regex.Matches(output, "^" + Regex.Escape(what.Replace('_', ' ')) + " = (.*)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
-	}
+	static List<string> Got(string output, string what) { return HostRun.Values(output, what.Replace('_', ' ')); }
 
 	static List<int> Ints(string output, string what) { return Got(output, what).Select(int.Parse).ToList(); }
 

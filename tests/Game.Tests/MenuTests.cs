@@ -13,12 +13,7 @@ public class MenuTests {
 		return HostRun.Run("frames 150\n" + script.Replace("; ", "\n"), dir);
 	}
 
-	static string[] Shots(string output) { return output.Split("-- screen at frame").Skip(1).ToArray(); }
-
-	// The values printed by "get PATH MEMBER" (what), in order.
-	static string[] Got(string output, string what) {
-		return Regex.Matches(output, "get " + Regex.Escape(what) + " = (.*)").Select(m => m.Groups[1].Value).ToArray();
-	}
+	static string[] Got(string output, string what) { return HostRun.Values(output, "get " + what).ToArray(); }
 
 	static void Has(string text, params string[] parts) {
 		foreach(string p in parts)
@@ -44,13 +39,13 @@ public class MenuTests {
 			+ "click Button-Back; shot; click Button-Back; shot; click Button-TopScores; shot; click Button-Back; click Button-Options; shot; "
 			+ "click Button-Ok; click Button-Help; shot; click Button-Back; click Button-Credits; shot; click Button-Back; shot; "
 			+ "get RoamingZombie1 ZombieRoam.enabled");
-		Screens(Shots(output), "<Title-Mode>", "<Title-Mode>", "[Button-Play]", "<Title-TopScores>", "<Title-Options>", "<Page1>", "Created & Published By", "[Button-Play]");
+		Screens(HostRun.Shots(output), "<Title-Mode>", "<Title-Mode>", "[Button-Play]", "<Title-TopScores>", "<Title-Options>", "<Page1>", "Created & Published By", "[Button-Play]");
 		Assert.Equal(new[] { "False", "True" }, Got(output, "RoamingZombie1 ZombieRoam.enabled"));
 	}
 
 	[Fact]
 	public void ModeSelectDescribesOnFirstTapAndChoosesOnSecondOrOk() {
-		string[] shots = Shots(Menu("click Button-Play; click Mode-Assault; shot; click Mode-Assault; shot; click Button-Back; "
+		string[] shots = HostRun.Shots(Menu("click Button-Play; click Mode-Assault; shot; click Mode-Assault; shot; click Button-Back; "
 			+ "click Mode-Survival; shot; click Button-Ok; shot"));
 		Screens(shots, "\"Clear the waves of three areas in a row.\"", "<Title-Assault>", "\"Survive as long as you can.\"", "<Title-Survival>");
 		Has(shots[0], "<Mode-Assault-Selected>");
@@ -60,7 +55,7 @@ public class MenuTests {
 	public void AssaultStartLoadsTheCampaignsFirstStage() {
 		string output = Menu(Assault + "shot; click Button-Start; frames 90; get - Mode.currentGameMode; get AssaultCampaign Campaign.currentStage",
 			prefs: "CharacterIdx\t2\nDifficulty\t0\n");
-		Has(Shots(output)[0], "\"SOLDIER\"", "\"Easy\"");
+		Has(HostRun.Shots(output)[0], "\"SOLDIER\"", "\"Easy\"");
 		Has(output, "== scene Suburbs ==", "Mode.currentGameMode = Assault", "Campaign.currentStage = 0");
 	}
 
@@ -68,15 +63,15 @@ public class MenuTests {
 	public void SurvivalSettingsShowTheChoicesAndStartLoadsTheSavedMap() {
 		string output = Menu(Survival + "shot; click Icon-Spawns; click SPAWN NORMALS; click Button-Ok; shot; click Button-Start; frames 90",
 			prefs: "MapIdx\t3\nMap\tMall\nDifficulty\t2\n");
-		Has(Shots(output)[0], "\"MALE\"", "\"MALL\"", "\"Hard\"", "\"All\"");
-		Has(Shots(output)[1], "\"L, Bl, S, Br\"");
+		Has(HostRun.Shots(output)[0], "\"MALE\"", "\"MALL\"", "\"Hard\"", "\"All\"");
+		Has(HostRun.Shots(output)[1], "\"L, Bl, S, Br\"");
 		Has(output, "== scene Mall ==");
 	}
 
 	[Fact]
 	public void CharacterIsSavedAndShownAndAllSpawnsOffUnlocksBlocky() {
 		string dir = HostRun.NewDataDir();
-		string[] shots = Shots(Menu(Survival + "click Icon-Spawns; click SPAWN NORMALS; click SPAWN LUNGERS; click SPAWN SPEWERS; "
+		string[] shots = HostRun.Shots(Menu(Survival + "click Icon-Spawns; click SPAWN NORMALS; click SPAWN LUNGERS; click SPAWN SPEWERS; "
 			+ "click SPAWN BLOATERS; click SPAWN BRUTES; click Button-Ok; click Char-Male; shot; click Char-BlockyFemale; "
 			+ "click Char-BlockyFemale; shot; click Button-Back; click Mode-Assault; click Button-Ok; shot", dir));
 		Has(shots[0], "<Char-BlockyMale>");
@@ -88,14 +83,14 @@ public class MenuTests {
 	[Fact]
 	public void MapIsSavedAndShownOnSurvivalScreen() {
 		string dir = HostRun.NewDataDir();
-		Has(Shots(Menu(Survival + "click Map-Suburbs; click Map-Farm; click Button-Ok; shot", dir))[0], "\"FARM\"");
+		Has(HostRun.Shots(Menu(Survival + "click Map-Suburbs; click Map-Farm; click Button-Ok; shot", dir))[0], "\"FARM\"");
 		Assert.Equal(new[] { "2", "Farm" }, Prefs(dir, "MapIdx", "Map"));
 	}
 
 	[Fact]
 	public void DifficultyIsSavedAndShownOnSettingsScreensAndPauseMenu() {
 		string dir = HostRun.NewDataDir();
-		string[] shots = Shots(Menu(Assault + "click Diff-Normal; click Diff-Hard; click Button-Ok; shot; click Button-Back; "
+		string[] shots = HostRun.Shots(Menu(Assault + "click Diff-Normal; click Diff-Hard; click Button-Ok; shot; click Button-Back; "
 			+ "click Mode-Survival; click Button-Ok; shot; click Button-Start; frames 200; tap 240 24; shot", dir));
 		Has(shots[0], "<Title-Assault>", "\"Hard\"");
 		Has(shots[1], "<Title-Survival>", "\"Hard\"");
@@ -122,10 +117,10 @@ public class MenuTests {
 		float[] volume = Got(output, "GameData/MusicControl AudioSource.volume").Select(F).ToArray();
 		Assert.InRange(volume[0], 0.6f, 0.95f);
 		Assert.Equal(1f, volume[1]);
-		Has(Shots(output)[0], "Relative\" [DropdownOption]");
+		Has(HostRun.Shots(output)[0], "Relative\" [DropdownOption]");
 		Assert.Equal(new[] { "0", "0", "0", "1", "2" }, Prefs(dir, "Auto-switch", "Sounds", "Taunts", "Music", "ControlScheme"));
 
-		Has(Shots(Menu("click Button-Options; shot", dir))[0], "WEAPON\" [toggle] (225,65 200x30) off", "SOUNDS\" [toggle] (225,185 200x30) off",
+		Has(HostRun.Shots(Menu("click Button-Options; shot", dir))[0], "WEAPON\" [toggle] (225,65 200x30) off", "SOUNDS\" [toggle] (225,185 200x30) off",
 			"MUSIC\" [toggle] (225,155 200x30) on", "\"Stick to shoot Relative\" [Dropdown]");
 	}
 
@@ -144,13 +139,13 @@ public class MenuTests {
 
 	[Fact]
 	public void HelpArrowsStepThroughThePagesWrappingRound() {
-		Screens(Shots(Menu("click Button-Help; shot; click Help-Left; shot; click Help-Right; click Help-Right; shot; click Button-Back; shot")),
+		Screens(HostRun.Shots(Menu("click Button-Help; shot; click Help-Left; shot; click Help-Right; click Help-Right; shot; click Button-Back; shot")),
 			"<Page1>", "<Page4>", "<Page2>", "[Button-Play]");
 	}
 
 	[Fact]
 	public void CreditsScrollUpAndFollowADrag() {
-		string[] shots = Shots(Menu("click Button-Credits; shot; frames 30; shot; drag 240 100 240 200; shot; click Button-Back; shot"));
+		string[] shots = HostRun.Shots(Menu("click Button-Credits; shot; frames 30; shot; drag 240 100 240 200; shot; click Button-Back; shot"));
 		float[] y = shots.Take(3).Select(s => F(Regex.Match(s, @"<Title-MainMenu> \(112,([-\d.]+)").Groups[1].Value)).ToArray();
 		Assert.InRange(y[0] - y[1], 29f, 31f);
 		Assert.InRange(y[2] - y[1], 90f, 100f);

@@ -1,11 +1,6 @@
 namespace Game.Tests;
 
 public class TopScoreTests {
-	// The screens a script printed with "shot", in order.
-	static string[] Shots(string output) {
-		return output.Split("-- screen at frame ").Skip(1).ToArray();
-	}
-
 	static string Seed(string dir, string file, params (string name, int val)[] rows) {
 		File.WriteAllText(Path.Combine(dir, file), string.Concat(rows.Select(r => r.name + "\n" + r.val + "\n")));
 		return dir;
@@ -16,7 +11,7 @@ public class TopScoreTests {
 		string dir = Seed(HostRun.NewDataDir(), "TopScoreAssaultScoreNormal.txt",
 			Enumerable.Range(1, 10).Select(i => ("P" + i, 13345 - i * 1000)).ToArray());
 		Seed(dir, "TopScoreAssaultTimeNormal.txt", ("Zed", 125), ("Amy", 200));
-		string[] shots = Shots(HostRun.Run(@"frames 150
+		string[] shots = HostRun.Shots(HostRun.Run(@"frames 150
 click Button-TopScores
 frames 5
 shot
@@ -79,7 +74,7 @@ shot
 		Seed(dir, "TopScoreSurvivalTimeEasy.txt", Enumerable.Range(1, 10).Select(i => ("T" + i, i < 10 ? 11000 - i * 1000 : 1)).ToArray());
 		// An assault lost on Normal: the score only, and the rank view (mode, category and
 		// difficulty all equal to the screen's initial ones) shows the reloaded list.
-		string[] shots = Shots(HostRun.Run(Round("Assault", null) + @"type Kim
+		string[] shots = HostRun.Shots(HostRun.Run(Round("Assault", null) + @"type Kim
 click Button-SubmitScore
 shot
 click YOU GOT TO RANK
@@ -98,7 +93,7 @@ shot", dir));
 		// Next run: the entry is listed; the kept name comes back; a survival round on Easy with the
 		// name emptied: the score, below a full list's tenth, is not added; the time goes in as
 		// Anonymous, pushing out the eleventh.
-		shots = Shots(HostRun.Run(@"frames 150
+		shots = HostRun.Shots(HostRun.Run(@"frames 150
 click Button-TopScores
 frames 5
 shot
