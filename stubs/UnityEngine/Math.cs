@@ -19,11 +19,6 @@ namespace UnityEngine {
 			get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; }
 		}
 
-		internal static Vector2 Add(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		internal static Vector2 Sub(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		internal static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		internal static float Distance(Vector2 a, Vector2 b) { return Sub(a, b).magnitude; }
-
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 
 		public override bool Equals(object other) {
@@ -79,15 +74,6 @@ namespace UnityEngine {
 		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
-		internal static Vector3 Project(Vector3 v, Vector3 onNormal) {
-			float d = Dot(onNormal, onNormal);
-			return d < 1e-15f ? zero : onNormal * (Dot(v, onNormal) / d);
-		}
-		internal static float Angle(Vector3 from, Vector3 to) {
-			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (d < 1e-15f) return 0;
-			return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * 180.0 / Math.PI);
-		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -137,10 +123,6 @@ namespace UnityEngine {
 		}
 
 		internal static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-		internal static float Angle(Quaternion a, Quaternion b) {
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0 : (float)(Math.Acos(d) * 2 * 180.0 / Math.PI);
-		}
 
 		internal Quaternion normalized {
 			get {
@@ -392,7 +374,6 @@ namespace UnityEngine {
 		internal static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		internal static float Sign(float f) { return f >= 0 ? 1f : -1f; }
 		internal static float Floor(float f) { return (float)Math.Floor(f); }
-		internal static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
 	}
 
 	public struct Rect {
@@ -408,7 +389,6 @@ namespace UnityEngine {
 		public bool Contains(Vector2 point) {
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
-		internal bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
 
 		public override string ToString() {
 			CultureInfo ci = CultureInfo.InvariantCulture;
@@ -424,24 +404,10 @@ namespace UnityEngine {
 
 		public Vector3 center { get { return m_Center; } internal set { m_Center = value; } }
 		internal Vector3 size { get { return m_Extents * 2; } set { m_Extents = value * 0.5f; } }
-		internal Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 min { get { return m_Center - m_Extents; } internal set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_Center + m_Extents; } internal set { SetMinMax(min, value); } }
+		public Vector3 min { get { return m_Center - m_Extents; } }
+		public Vector3 max { get { return m_Center + m_Extents; } }
 
-		internal void SetMinMax(Vector3 min, Vector3 max) {
-			m_Extents = (max - min) * 0.5f;
-			m_Center = min + m_Extents;
-		}
-
-		internal bool Contains(Vector3 p) {
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-		internal void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		internal void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		internal void Expand(float amount) { m_Extents = m_Extents + Vector3.one * (amount * 0.5f); }
-
-		// Slab test; distance along the (normalized) ray to the entry point, 0 when the origin is inside.
 
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
@@ -458,13 +424,7 @@ namespace UnityEngine {
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		internal static Color black { get { return new Color(0, 0, 0, 1); } }
 		internal static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-		internal static Color Lerp(Color x, Color y, float t) {
-			t = Mathf.Clamp01(t);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
 
 		public override bool Equals(object other) {
 			if (!(other is Color)) return false;
