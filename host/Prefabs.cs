@@ -9,7 +9,6 @@ static class Prefabs {
 		"Spewer", "SpewerRapid", "SpewerCloud", "Bloater", "BloaterFast", "BloaterCloud", "Brute" };
 	static readonly string[] Taunts = { "Start", "Shotgun", "ShotgunEquip", "AutoFire", "Throw", "Explode", "Molotov", "Win", "LowHealth" };
 	static GameObject gameData;
-	static Dictionary<string, GameObject> zombies = new Dictionary<string, GameObject>();
 	static Transform bullet, boom, fire, mineBoom, bloaterBoom, spit;
 	static Rigidbody fragBody, molotovBody, mineBody, spitBody;
 
@@ -257,12 +256,6 @@ static class Prefabs {
 		return go;
 	}
 
-	// The zombie prefab registered at Zombies/<NoRagdoll|WithRagdoll>/<type>.
-	public static GameObject ZombiePrefab(string type, bool ragdoll) {
-		Register();
-		return zombies[(ragdoll ? "WithRagdoll/" : "NoRagdoll/") + type];
-	}
-
 	static GameObject BuildZombie(string type, bool ragdoll) {
 		GameObject go = B.Obj(type, null, "Untagged", L("Characters"));
 		B.Add<CharacterController>(go, c => { c.radius = 0.4f; c.height = 2f; c.center = new Vector3(0, 1, 0); });
@@ -415,10 +408,8 @@ static class Prefabs {
 				Engine.RegisterResource("Taunts/" + code + "/" + t, B.Clip(code + "-" + t, 2f));
 		}
 		foreach(string type in ZombieTypes)
-			foreach(bool ragdoll in new[] { false, true }) {
-				string path = (ragdoll ? "WithRagdoll/" : "NoRagdoll/") + type;
-				zombies[path] = B.Prefab("Zombies/" + path, () => BuildZombie(type, ragdoll));
-			}
+			foreach(bool ragdoll in new[] { false, true })
+				B.Prefab("Zombies/" + (ragdoll ? "WithRagdoll/" : "NoRagdoll/") + type, () => BuildZombie(type, ragdoll));
 		WeaponType[] guns = { WeaponType.Revolver, WeaponType.PumpShotgun, WeaponType.MP5SubmachineGun, WeaponType.M4AssaultRifle, WeaponType.Ak47AssaultRifle };
 		string[] gunItems = { "RevolverDropItem", "PumpShotgunDropItem", "MP5SMGDropItem", "M4AssaultRifleDropItem", "Ak47AssaultRifleDropItem" };
 		for(int i = 0; i < guns.Length; i++) {
