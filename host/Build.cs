@@ -12,6 +12,15 @@ static class B {
 		return go;
 	}
 
+	// The scene's main camera: Camera, AudioListener and GUILayer on an object tagged MainCamera.
+	public static GameObject MainCamera(GameObject go) {
+		go.tag = "MainCamera";
+		Add<Camera>(go);
+		Add<AudioListener>(go);
+		Add<GUILayer>(go);
+		return go;
+	}
+
 	public static T Add<T>(GameObject go, Action<T> init = null) where T : Component {
 		T c = go.AddComponent(typeof(T)) as T;
 		if(init != null)

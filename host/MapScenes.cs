@@ -22,13 +22,10 @@ static class MapScenes {
 	}
 
 	// What a map scene holds; GameData, TopScores (and the rest the menu leaves) come from the earlier scenes.
-	static void Map(string code, bool testBed = false) {
-		GameObject cam = B.Obj("Main Camera", null, "MainCamera");
+	static void Map(string code) {
+		GameObject cam = B.MainCamera(B.Obj("Main Camera"));
 		cam.transform.position = new Vector3(0, 14, -9);
 		cam.transform.rotation = Quaternion.Euler(55, 0, 0);
-		B.Add<Camera>(cam, c => c.fieldOfView = 60);
-		B.Add<AudioListener>(cam);
-		B.Add<GUILayer>(cam);
 		CamMovement camMovement = B.Add<CamMovement>(cam);
 		Box("Ground", "Ground", L("Ground"), new Vector3(0, -50, 0), new Vector3(200, 100, 200));
 		Box("AimPlane", "Untagged", L("AimPlane"), new Vector3(0, 1.2f, 0), new Vector3(200, 0.02f, 200), true);
@@ -51,21 +48,12 @@ static class MapScenes {
 		B.Add<CombatGuiAssetsLoader>(loaders);
 		MenuScenes.AddHelpScreen(B.Obj("HelpScreen"));
 		GameObject scores = B.Obj("TopScoresScreen");
-		ScrollingGuiTopScores scrolling = B.Add<ScrollingGuiTopScores>(scores, s => {
-			s.scrollType = ScrollingGui.ScrollType.PingPong;
-			s.speed = 20;
-			s.onEndPause = 2;
-			s.startAutomatically = false;
-		});
-		B.Add<TopScoresScreen>(scores, s => {
-			s.forceUseUpperArea = true;
-			s.showModes = s.showCategories = s.showDifficulties = false;
-			s.modes = Swipe("TS-Assault", "TS-Survival");
-			s.categories = Swipe("TS-ByScore", "TS-ByTime");
-			s.difficulties = Swipe("TS-Easy", "TS-Normal", "TS-Hard");
-			s.topScoresScrolling = scrolling;
-		});
-		Standalone(testBed);
+		TopScoresScreen topScores = MenuScenes.AddTopScoresScreen(scores, scores);
+		topScores.forceUseUpperArea = true;
+		topScores.showModes = topScores.showCategories = topScores.showDifficulties = false;
+		B.Add<GarbageCollectManager>(B.Obj("GarbageCollectManager"));
+		if(GameObject.Find("TopScores") == null)
+			Standalone();
 		B.Add<MapInitializer>(B.Obj("MapInitializer"), m => {
 			m.cam = camMovement;
 			m.nightMode = code.EndsWith("Night");
@@ -74,47 +62,23 @@ static class MapScenes {
 		});
 	}
 
-	static ImageSwipeList Swipe(params string[] names) {
-		ImageSwipeList l = new ImageSwipeList();
-		foreach(string n in names)
-			l.list.Add(B.Tex(n, 80, 30));
-		return l;
-	}
-
-	// Started straight in a map (no splash before it): the kept objects the splash would have made. The test bed's
-	// own GameData (no Persistence, kept only by its CrossHair) does not outlive the test bed.
-	static void Standalone(bool testBed) {
-		GameObject data = GameObject.Find("GameData");
-		if(data != null && data.GetComponent<Persistence>() == null && !testBed) {
-			data.name = "TestBedGameData";
-			Object.Destroy(data);
-			data = null;
-		}
-		if(data == null && !testBed)
+	// Started straight in a map (no splash before it): the kept objects the splash would have made (a test bed has built
+	// its own GameData by then).
+	static void Standalone() {
+		if(GameObject.Find("GameData") == null)
 			Object.Instantiate(Prefabs.GameData()).name = "GameData";
-		if(GameObject.Find("TopScores") == null) {
-			GameObject top = B.Obj("TopScores");
-			B.Add<LocalTopScores>(top);
-			B.Add<Persistence>(top);
-		}
+		MenuScenes.AddTopScores();
 	}
 
 	// The test bed: a map whose own GameData pieces (spawning off) serve its zombies when the menu's GameData is gone
-	// (GoToTestBed destroys it). The menu's idle loading screen, kept across the load, would never call back.
+	// (GoToTestBed destroys it).
 	static void TestBed() {
 		if(GameObject.Find("GameData") == null) {
 			GameObject data = Prefabs.BuildGameData(false);
 			foreach(SpawnSystem s in data.GetComponentsInChildren(typeof(SpawnSystem)))
 				s.enableSpawning = false;
 		}
-		foreach(string name in new[] { "MenuLoadingScreenFull", "MenuLoadingScreenFree" }) {
-			GameObject idle = GameObject.Find(name);
-			if(idle != null && !idle.GetComponent<LoadingScreen>().HasStarted()) {
-				idle.name = "Idle" + name;
-				Object.Destroy(idle);
-			}
-		}
-		Map("TestBed", true);
+		Map("TestBed");
 		B.Add<TestBed>(B.Obj("TestBed"), t => {
 			t.mode = GameMode.Survival;
 			t.useRagdolls = false;

@@ -67,18 +67,12 @@ static class MenuScenes {
 	}
 
 	static void Splash() {
-		GameObject cam = LoadingScreenObj("SplashCamera", true);
-		cam.tag = "MainCamera";
-		B.Add<Camera>(cam);
-		B.Add<AudioListener>(cam);
-		B.Add<GUILayer>(cam);
+		GameObject cam = B.MainCamera(LoadingScreenObj("SplashCamera", true));
 		cam.GetComponent<LoadingScreen>().levelToLoad = "3-MainMenu";
 		B.Add<GameDataInitializer>(B.Obj("GameDataInitializer"), i => i.gameData = Prefabs.GameData());
 		B.Add<PlayerResults>(B.Obj("PlayerResults"));
 		B.Add<MousePointer>(B.Obj("MousePointer"), p => p.cursorImage = B.Tex("Cursor", 32, 32));
-		GameObject top = B.Obj("TopScores");
-		B.Add<LocalTopScores>(top);
-		B.Add<Persistence>(top);
+		AddTopScores();
 		Func<EnemyType, int, EnemyGroup> G = (t, n) => new EnemyGroup { enemyType = t, quantity = n };
 		Func<EnemyGroup[], Wave> W = g => new Wave { enemyGroup = g };
 		B.Add<Campaign>(B.Obj("AssaultCampaign"), c => c.stage = new[] {
@@ -86,6 +80,13 @@ static class MenuScenes {
 			new Stage { map = "Farm", wave = new[] { W(new[] { G(EnemyType.Normal, 2) }), W(new[] { G(EnemyType.Bloater, 1), G(EnemyType.Normal, 1) }) } },
 			new Stage { map = "Mall", wave = new[] { W(new[] { G(EnemyType.Normal, 2) }), W(new[] { G(EnemyType.Lunger, 2) }) } },
 		});
+	}
+
+	// The kept local top scores.
+	public static void AddTopScores() {
+		GameObject top = B.Obj("TopScores");
+		B.Add<LocalTopScores>(top);
+		B.Add<Persistence>(top);
 	}
 
 	static GameObject GlobalAssets(GUISkin skin) {
@@ -158,6 +159,22 @@ static class MenuScenes {
 		return l;
 	}
 
+	// A TopScoresScreen (the menu's, and the maps' on their own object named TopScoresScreen) and its scrolling list.
+	public static TopScoresScreen AddTopScoresScreen(GameObject go, GameObject scrolling) {
+		ScrollingGuiTopScores st = B.Add<ScrollingGuiTopScores>(scrolling, c => {
+			c.scrollType = ScrollingGui.ScrollType.PingPong;
+			c.speed = 20;
+			c.onEndPause = 2;
+			c.startAutomatically = false;
+		});
+		return B.Add<TopScoresScreen>(go, s => {
+			s.modes = Swipe("TS-Assault", "TS-Survival");
+			s.categories = Swipe("TS-ByScore", "TS-ByTime");
+			s.difficulties = Swipe("TS-Easy", "TS-Normal", "TS-Hard");
+			s.topScoresScrolling = st;
+		});
+	}
+
 	// A HelpScreen on its own object named HelpScreen (the maps find it by that name).
 	public static HelpScreen AddHelpScreen(GameObject go) {
 		return B.Add<HelpScreen>(go, h => {
@@ -180,27 +197,15 @@ static class MenuScenes {
 		return go;
 	}
 
-	static GameObject Dancer(string name) {
-		GameObject go = B.Obj(name);
-		Animation a = B.Add<Animation>(go);
-		foreach(string c in new[] { "Windmill", "Headspin", "Freeze" })
-			a.AddClip(c, 3f);
-		B.Add<Breakdancer>(go, d => d.danceSequence = new[] { "Windmill", "Headspin", "Freeze" });
-		return go;
-	}
-
 	static void MainMenu() {
 		roamPrefab1 = roamPrefab1 ?? Engine.Asset(() => Roamer("RoamZombieFemale", null));
 		roamPrefab2 = roamPrefab2 ?? Engine.Asset(() => Roamer("RoamZombieJerix", null));
-		zBoy = zBoy ?? Engine.Asset(() => Dancer("ZBoy"));
-		bBoy = bBoy ?? Engine.Asset(() => Dancer("BBoy"));
+		zBoy = zBoy ?? Engine.Asset(() => Prefabs.Dancer("ZBoy"));
+		bBoy = bBoy ?? Engine.Asset(() => Prefabs.Dancer("BBoy"));
 
-		GameObject cam = B.Obj("Main Camera", null, "MainCamera");
+		GameObject cam = B.MainCamera(B.Obj("Main Camera"));
 		cam.transform.position = new Vector3(0, 8, -14);
 		cam.transform.rotation = Quaternion.Euler(25, 0, 0);
-		B.Add<Camera>(cam);
-		B.Add<AudioListener>(cam);
-		B.Add<GUILayer>(cam);
 		B.Add<GlobalMenuAssetsLoader>(B.Obj("GlobalMenuAssetsLoader"));
 		B.Add<MainMenuAssetsLoader>(B.Obj("MainMenuAssetsLoader"));
 
@@ -219,12 +224,6 @@ static class MenuScenes {
 		HelpScreen helpScreen = AddHelpScreen(help);
 		LazyControlSchemeComboBox cb = B.Add<LazyControlSchemeComboBox>(combo, c => c.guiDepth = -1);
 		ScrollingGuiCredits sc = B.Add<ScrollingGuiCredits>(credits, c => { c.caldafenLogo = B.Tex("CaldafenLogo", 128, 64); c.speed = 30; });
-		ScrollingGuiTopScores st = B.Add<ScrollingGuiTopScores>(scores, c => {
-			c.scrollType = ScrollingGui.ScrollType.PingPong;
-			c.speed = 20;
-			c.onEndPause = 2;
-			c.startAutomatically = false;
-		});
 
 		// Screens first (MainMenuGui's Start reads them), then MainMenuGui.
 		SpawnsSelect spawns = B.Add<SpawnsSelect>(menu);
@@ -262,12 +261,7 @@ static class MenuScenes {
 		});
 		B.Add<CreditsScreen>(menu, s => { s.backButton = B.Tex("Back", 64, 32); s.credits = sc; });
 		B.Add<OptionsScreen>(menu, s => s.controlScheme = cb);
-		B.Add<TopScoresScreen>(menu, s => {
-			s.modes = Swipe("TS-Assault", "TS-Survival");
-			s.categories = Swipe("TS-ByScore", "TS-ByTime");
-			s.difficulties = Swipe("TS-Easy", "TS-Normal", "TS-Hard");
-			s.topScoresScrolling = st;
-		});
+		AddTopScoresScreen(menu, scores);
 		B.Add<ModeSelect>(menu, s => {
 			s.assaultDescription = "Clear the waves of three areas in a row.";
 			s.survivalDescription = "Survive as long as you can.";

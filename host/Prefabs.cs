@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 static class Prefabs {
-	public static readonly string[] Characters = { "Male", "Female", "Soldier", "BlockyMale", "BlockyFemale" };
-	public static readonly string[] ZombieTypes = { "NormalZombieFemale", "NormalZombieJerix", "NormalZombieLow", "NormalZombieRed", "Lunger",
+	static readonly string[] ZombieTypes = { "NormalZombieFemale", "NormalZombieJerix", "NormalZombieLow", "NormalZombieRed", "Lunger",
 		"Spewer", "SpewerRapid", "SpewerCloud", "Bloater", "BloaterFast", "BloaterCloud", "Brute" };
 	static readonly string[] Taunts = { "Start", "Shotgun", "ShotgunEquip", "AutoFire", "Throw", "Explode", "Molotov", "Win", "LowHealth" };
 	static GameObject gameData;
@@ -173,8 +172,6 @@ static class Prefabs {
 
 	// Bullet, grenades, mine, spit and their explosions: assets referenced by GameData and the zombies.
 	static void Projectiles() {
-		if(bullet != null)
-			return;
 		bullet = Engine.Asset(() => {
 			GameObject go = B.Obj("Bullet");
 			B.Add<Bullet>(go);
@@ -320,14 +317,18 @@ static class Prefabs {
 		return go;
 	}
 
+	// A pick-up: a trigger box and a mesh that turns while seen.
 	static GameObject Pickup(string name, Func<GameObject, DropItem> add) {
 		GameObject go = B.Obj(name);
 		Box(go, new Vector3(0, 0.5f, 0), new Vector3(1.2f, 1, 1.2f), true);
+		B.Add<MeshFilter>(go);
+		B.Add<MeshRenderer>(go);
+		B.Add<ObjectRotator>(go);
 		add(go).lifetime = 10;
 		return go;
 	}
 
-	static GameObject Dancer(string name) {
+	internal static GameObject Dancer(string name) {
 		GameObject go = B.Obj(name);
 		string[] dances = { "Windmill", "Headspin", "Freeze" };
 		Anim(go, 3f, dances);
@@ -382,14 +383,9 @@ static class Prefabs {
 		return go;
 	}
 
-	static bool registered;
-
 	// Registers every combat Resource: HUD and icons per resolution, players, zombies, drop items, FX, taunts, easter egg,
 	// flashlights, barriers.
 	public static void Register() {
-		if(registered)
-			return;
-		registered = true;
 		GameData();
 		foreach(string res in MenuScenes.Resolutions) {
 			string[] wh = res.Split('x');
@@ -402,11 +398,12 @@ static class Prefabs {
 			foreach(string icon in new[] { "Frag", "Molotov", "Landmine" })
 				Engine.RegisterResource("Gui/" + res + "/Weapons/" + icon, B.Tex(icon, (int)(48 * s), (int)(48 * s)));
 		}
-		foreach(string code in Characters) {
-			B.Prefab("Player/NoRagdoll/" + code, () => PlayerPrefab(code));
-			foreach(string t in Taunts)
-				Engine.RegisterResource("Taunts/" + code + "/" + t, B.Clip(code + "-" + t, 2f));
-		}
+		foreach(string[] list in MenuScenes.Characters)
+			foreach(string code in list) {
+				B.Prefab("Player/NoRagdoll/" + code, () => PlayerPrefab(code));
+				foreach(string t in Taunts)
+					Engine.RegisterResource("Taunts/" + code + "/" + t, B.Clip(code + "-" + t, 2f));
+			}
 		foreach(string type in ZombieTypes)
 			foreach(bool ragdoll in new[] { false, true })
 				B.Prefab("Zombies/" + (ragdoll ? "WithRagdoll/" : "NoRagdoll/") + type, () => BuildZombie(type, ragdoll));

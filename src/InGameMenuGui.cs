@@ -59,9 +59,9 @@ public class InGameMenuGui : MonoBehaviour
 		bool bloatersOn = (PlayerPrefs.GetInt("SpawnBloaters", 1) == 1);
 		bool spewersOn = (PlayerPrefs.GetInt("SpawnSpewers", 1) == 1 );
 		bool brutesOn = (PlayerPrefs.GetInt("SpawnBrutes", 1) == 1);
-		// When every zombie type is switched off in the spawn settings, the label shows "Z-Boy
-		// Mode" instead of the game mode.
-		if(normalsOn == false && lungersOn == false && bloatersOn == false && spewersOn == false && brutesOn == false)
+		// In Survival, when every zombie type is switched off in the spawn settings, the label
+		// shows "Z-Boy Mode" instead of the game mode.
+		if(Mode.currentGameMode == GameMode.Survival && normalsOn == false && lungersOn == false && bloatersOn == false && spewersOn == false && brutesOn == false)
 		{
 			modeLabel = "Z-Boy Mode";
 		}

@@ -183,8 +183,8 @@ public class MapInitializer : MonoBehaviour
         {
             loadingGo = GameObject.Find("OldGameLoadingScreen");
         }
-        //if found, let it us know when it is done.
-        if (loadingGo != null)
+        //if found and showing, let it us know when it is done.
+        if (loadingGo != null && loadingGo.GetComponent<LoadingScreen>().HasStarted())
         {
             // The previous loading screen calls back this object when it finishes; the player
             // stays disabled until OnHideLoadingScreen re-enables it.
@@ -195,7 +195,7 @@ public class MapInitializer : MonoBehaviour
         else
         {
             Debug.LogWarning("Previous loading screen game object could not be found. Going ahead and spawning zombies now.");
-            // With no loading screen to wait for, spawning starts at once.
+            // With no showing loading screen to wait for, spawning starts at once.
             OnHideLoadingScreen();
         }
 		

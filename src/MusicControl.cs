@@ -92,10 +92,10 @@ public class MusicControl : MonoBehaviour {
 		// The name is kept even when loading is skipped, so PlayCurrentMusic can load it later.
 		musicName = aMusicName;
 		
+		UnloadMusic();
+		
 		if(!OptionsScreen.IsMusicAllowed())
 			return;
-		
-		UnloadMusic();
 		
 		string filePath = "Music/" + musicName;
 
@@ -117,6 +117,7 @@ public class MusicControl : MonoBehaviour {
 	}
 	
 	public void UnloadMusic() {
+		music = null;
 	}
 	
 	public void StopMusic() {

@@ -1402,9 +1402,9 @@ public class Player : MonoBehaviour
 		bool spawnSpewers = PlayerPrefs.GetInt("SpawnSpewers", Convert.ToInt32(true)) == Convert.ToInt32(true);
 		bool spawnBrutes = PlayerPrefs.GetInt("SpawnBrutes", Convert.ToInt32(true)) == Convert.ToInt32(true);
 		
-		// This mode turns shooting off altogether. It is on only when every zombie type is
-		// disabled in the prefs.
-		zBoyMode = !spawnNormals && !spawnLungers && !spawnBloaters && !spawnSpewers && !spawnBrutes;
+		// This mode turns shooting off altogether. It is on only in Survival when every zombie
+		// type is disabled in the prefs.
+		zBoyMode = Mode.currentGameMode == GameMode.Survival && !spawnNormals && !spawnLungers && !spawnBloaters && !spawnSpewers && !spawnBrutes;
 		
 		HP = maxHP;
 		visibleHP = HP;

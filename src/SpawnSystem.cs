@@ -142,8 +142,8 @@ public class SpawnSystem : MonoBehaviour
 
 		groundLayer = LayerMask.NameToLayer("Ground");
 
-		// Without the override, the count starts at maxZombieCountStart and climbs through the
-		// difficulty's transitions.
+		// Without the override and with increasingLimit on, the count starts at maxZombieCountStart
+		// and climbs through the difficulty's transitions.
 		if(overrideMaxZombieCount)
 		{
 			maxZombieCount = maxZombieCountOverride;

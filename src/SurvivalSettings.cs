@@ -230,8 +230,8 @@ public class SurvivalSettings : GuiScreen
 		playerResults.ClearResults();
 		
 		// The level name comes from the Map key, not from MapIdx; when Map is unset it falls back
-		// to Test.
-		string level= PlayerPrefs.GetString("Map", "Test");
+		// to the code of the map shown, the one at MapIdx.
+		string level= PlayerPrefs.GetString("Map", mapSelectScreen.maps[PlayerPrefs.GetInt("MapIdx", 0)].code);
 		loadingScreen.SetMessageStyle(m.guiSkin.GetStyle("LoadingScreenTip"));
 		loadingScreen.StartSplash(level);
 	}

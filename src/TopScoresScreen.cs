@@ -128,7 +128,7 @@ public class TopScoresScreen : GuiScreen
 		RefitGUI();
 		
 		// The snap callbacks are called directly with the current selections; they return early
-		// when the value already matches, so the list is loaded once after them.
+		// when the value already matches. The list is loaded when the screen is shown.
 		int modeIdx= modes.GetSelected();
 		OnChangeMode(modeIdx);
 		
@@ -137,7 +137,6 @@ public class TopScoresScreen : GuiScreen
 		
 		int diffIdx= difficulties.GetSelected();
 		OnChangeDifficulty(diffIdx);
-		OnListDisplayedChange();
 	}
 	
 	/// <summary>

@@ -37,11 +37,14 @@ public class CombatTests {
 
 	[Fact]
 	public void LevelStartsFromTheMenuAndShowsTheHud() {
-		string o = Run("frames 150\nclick Button-Play\nframes 30\nclick Mode-Survival\nframes 5\nclick Button-Ok\nframes 30\n" +
+		string o = Run("frames 150\nclick Button-Play\nframes 30\nclick Mode-Survival\nframes 5\nclick Button-Ok\nframes 30\nshot\n" +
 			"click Button-Start\nframes 35\nget Male(Clone) Player.enabled\nframes 200\nget Male(Clone) Player.enabled\n" +
 			"get GameData/CrossHair CrossHair.show\nget GameData/CombatData/Grenades/Frag ProjectileInfo.usedDamageToPlayer\n" +
 			"get GameData/SpawnSystemSurvival SpawnSystemSurvival.numberZombiesAlive\nget GameData/MusicControl AudioSource.isPlaying\nshot",
 			Normals + "Difficulty\t2\n", null);
+		// With no map saved, the map shown (the first) is the one played.
+		Assert.Contains("\"SUBURBS\"", HostRun.Shots(o)[0]);
+		Assert.Contains("== scene Suburbs ==", o);
 		Assert.Equal("False", Get(o, P + "enabled", 0));
 		Assert.Equal("True", Get(o, P + "enabled"));
 		Assert.Equal("True", Get(o, "GameData/CrossHair CrossHair.show"));
@@ -146,8 +149,13 @@ public class CombatTests {
 		Assert.True(int.Parse(Get(o, P + "HP", 0)) < int.Parse(Get(o, P + "HP")));
 		Assert.Equal("1", Get(o, P + "currentResult.itemsPickedUp"));
 		Assert.Equal("null", Get(o, "MedikitDropItem(Clone) GameObject.active"));
-		o = Run(Drops("Medikit") + "frames 30\ntouch down 240 300\nframes 70\ntouch up 240 300\nget MedikitDropItem(Clone) GameObject.active\nframes 300\nget MedikitDropItem(Clone) GameObject.active");
+		o = Run(Drops("Medikit") + "frames 30\ntouch down 240 300\nframes 70\ntouch up 240 300\nget MedikitDropItem(Clone) GameObject.active\n" +
+			"get MedikitDropItem(Clone) Transform.eulerAngles\nframes 30\nget MedikitDropItem(Clone) Transform.eulerAngles\nframes 270\nget MedikitDropItem(Clone) GameObject.active");
 		Assert.Equal("True", Get(o, "MedikitDropItem(Clone) GameObject.active", 0));
+		// Seen by the camera, the item turns 45 degrees a second.
+		float[] turn = new[] { 0, 1 }.Select(i => float.Parse(Get(o, "MedikitDropItem(Clone) Transform.eulerAngles", i).Split(", ")[1],
+			System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		Assert.InRange(turn[1] - turn[0], 44f, 46f);
 		Assert.Equal("null", Get(o, "MedikitDropItem(Clone) GameObject.active"));
 	}
 

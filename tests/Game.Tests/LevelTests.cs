@@ -122,7 +122,7 @@ public class LevelTests {
 		Assert.Contains("<Title-Options>", screens[2]);
 		Assert.Contains("<Page1>", screens[3]);
 		Assert.Contains("[Button-ExitToMainMenu]", screens[4]);
-		Assert.Contains("== scene 3-MainMenu ==", output.Substring(output.LastIndexOf("== scene Test ==")));
+		Assert.Contains("== scene 3-MainMenu ==", output.Substring(output.LastIndexOf("== scene Suburbs ==")));
 		Assert.Contains("[Button-Play]", screens[5]);
 	}
 
@@ -131,15 +131,21 @@ public class LevelTests {
 		string dance = "get ZBoy(Clone) Breakdancer.currentDance\n";
 		string output = HostRun.Run(Survival + "click Icon-Spawns\nclick SPAWN NORMALS\nclick SPAWN LUNGERS\nclick SPAWN SPEWERS\nclick SPAWN BLOATERS\n"
 			+ "click SPAWN BRUTES\nclick Button-Ok\nclick Button-Start\nframes 250\nget GameData/MusicControl MusicControl.music\n" + dance
-			+ $"touch down 300 100\nframes 30\nfind Bullet\ntouch up 300 100\nframes 60\n{dance}frames 90\n{dance}frames 90\n{dance}find Normal\nfind Boy");
+			+ $"touch down 300 100\nframes 30\nfind Bullet\ntouch up 300 100\nframes 60\n{dance}frames 90\n{dance}frames 90\n{dance}find Normal\nfind Boy\n"
+			+ $"{Pause}click Button-ExitToMainMenu\n{Assault}frames 230\ntouch down 240 300\nframes 30\nfind Bullet\ntouch up 240 300\n{Pause}shot");
 		Assert.StartsWith("Breakdance", Got(output, "get GameData/MusicControl MusicControl.music")[0]);
 		Assert.Equal(new[] { "Freeze", "Headspin", "Freeze", "Windmill" }, Got(output, "get ZBoy(Clone) Breakdancer.currentDance"));
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { Ints(output, "find Bullet")[0], Ints(output, "find Normal")[0], Ints(output, "find Boy")[0] });
+		// The easter egg stays in Survival: Assault afterwards shoots and names its mode.
+		Assert.True(Ints(output, "find Bullet")[1] > 0);
+		Assert.Contains("\"Assault Mode\"", HostRun.Shots(output)[0]);
 	}
 
 	[Fact]
 	public void TestBedSpawnsItsZombiesAroundThePlayer() {
-		string output = HostRun.Run(TestBed + "find Normal\nfind Bloater(Clone)\nfind Spewer(Clone)\nfind Brute(Clone)\nfind Pelvis");
+		string output = HostRun.Run(TestBed + "find Normal\nfind Bloater(Clone)\nfind Spewer(Clone)\nfind Brute(Clone)\nfind Pelvis\nget Male(Clone) Player.enabled");
+		// No loading screen is showing, so the player starts at once.
+		Assert.Equal("True", Got(output, "get Male(Clone) Player.enabled")[0]);
 		Assert.Equal(new[] { 5, 1, 1, 1, 0 }, new[] { "Normal", "Bloater(Clone)", "Spewer(Clone)", "Brute(Clone)", "Pelvis" }.Select(n => Ints(output, "find " + n)[0]));
 		Assert.All(Regex.Matches(output, @"^  \S+\(Clone\) \((\S+), \S+, (\S+)\)$", RegexOptions.Multiline),
 			m => Assert.True(Math.Abs(float.Parse(m.Groups[1].Value)) <= 10 && Math.Abs(float.Parse(m.Groups[2].Value)) <= 10));

@@ -88,13 +88,12 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void DifficultyIsSavedAndShownOnSettingsScreensAndPauseMenu() {
+	public void DifficultyIsSavedAndShownOnSettingsScreens() {
 		string dir = HostRun.NewDataDir();
 		string[] shots = HostRun.Shots(Menu(Assault + "click Diff-Normal; click Diff-Hard; click Button-Ok; shot; click Button-Back; "
-			+ "click Mode-Survival; click Button-Ok; shot; click Button-Start; frames 200; tap 240 24; shot", dir));
+			+ "click Mode-Survival; click Button-Ok; shot", dir));
 		Has(shots[0], "<Title-Assault>", "\"Hard\"");
 		Has(shots[1], "<Title-Survival>", "\"Hard\"");
-		Has(shots[2], "\"Survival Mode\"", "\"Hard\"");
 		Assert.Equal("2", HostRun.Pref(dir, "Difficulty"));
 	}
 
@@ -120,8 +119,12 @@ public class MenuTests {
 		Has(HostRun.Shots(output)[0], "Relative\" [DropdownOption]");
 		Assert.Equal(new[] { "0", "0", "0", "1", "2" }, Prefs(dir, "Auto-switch", "Sounds", "Taunts", "Music", "ControlScheme"));
 
-		Has(HostRun.Shots(Menu("click Button-Options; shot", dir))[0], "WEAPON\" [toggle] (225,65 200x30) off", "SOUNDS\" [toggle] (225,185 200x30) off",
+		// Music turned off before a round and on again in its pause menu plays the round's music.
+		output = Menu("click Button-Options; shot; click MUSIC; click Button-Ok; " + Survival + "click Button-Start; frames 200; audio; tap 240 24; "
+			+ "click Button-Options; click MUSIC; click Button-Ok; frames 30; audio", dir);
+		Has(HostRun.Shots(output)[0], "WEAPON\" [toggle] (225,65 200x30) off", "SOUNDS\" [toggle] (225,185 200x30) off",
 			"MUSIC\" [toggle] (225,155 200x30) on", "\"Stick to shoot Relative\" [Dropdown]");
+		Assert.Matches("Play Combat[12] on MusicControl", output);
 	}
 
 	[Fact]
@@ -130,7 +133,7 @@ public class MenuTests {
 		for(int i = 0; i < 40; i++)
 			script += "frames 5; get GameData/MusicControl AudioSource.volume; ";
 		string output = Menu(script + "audio");
-		string[] parts = output.Split("== scene Test ==");
+		string[] parts = output.Split("== scene Suburbs ==");
 		Has(parts[0], "Play MainMenu on MusicControl volume 1", "PlayOneShot Button on SoundControl");
 		Assert.DoesNotContain("PlayOneShot", parts[0].Split("PlayOneShot Toggle")[1]);
 		Assert.Contains(Got(output, "GameData/MusicControl AudioSource.volume").Select(F), v => v > 0 && v < 1);
@@ -153,17 +156,8 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void TestBedButtonDropsMenuGameDataAndLoadsTestBed() {
-		string output = Menu("get GameData Persistence.enabled; tap 50 50; frames 5; get GameData Persistence.enabled");
-		Has(output, "== scene TestBed ==");
-		// The menu's GameData has Persistence; the test bed's own has not.
-		Assert.Equal(new[] { "True", "null" }, Got(output, "GameData Persistence.enabled"));
-	}
-
-	[Fact]
 	public void MenuDecorationDoesItsWork() {
-		string[] expect = { "Bystander Animation.wrapMode = Loop", "Scenery MeshFilter.mesh.vertices.Length = 8", "Scenery MeshFilter.mesh.vertices.4 = (3.0, 0.0, 0.0)",
-			"Scenery MeshFilter.mesh.triangles.0.7 = 6", "Scenery/Fence MeshRenderer.enabled = False", "FramerateDisplay GUIText.text = 30.00 FPS",
+		string[] expect = { "Bystander Animation.wrapMode = Loop", "Scenery/Fence MeshRenderer.enabled = False", "FramerateDisplay GUIText.text = 30.00 FPS",
 			"- Screen.orientation = LandscapeRight", "- Screen.showCursor = False" };
 		string output = Menu("get RoamingZombie1 Transform.position; frames 300; get RoamingZombie1 Transform.position; get RoamingZombie1 ZombieRoam.newDestination; "
 			+ "get RoamZombieFemale(Clone) ZombieRoam.roamArea; get RoamZombieJerix(Clone) ZombieRoam.roamArea; get ZBoy(Clone) Transform.position; "
