@@ -11,7 +11,7 @@ static class MenuScenes {
 	public static readonly string[][] Maps = { new[] { "Suburbs" }, new[] { "SuburbsNight" }, new[] { "Farm", "Mall" }, new[] { "FarmNight" } };
 	// Character codes of CharacterSelect's lists (lite, full, blocky); each names Player/NoRagdoll/<code>.
 	public static readonly string[][] Characters = { new[] { "Male", "Female" }, new[] { "Soldier" }, new[] { "BlockyMale", "BlockyFemale" } };
-	public static readonly string[] HelpPages = { "Help/Page1", "Help/Page2", "Help/Page3", "Help/Page4" };
+	static readonly string[] HelpPages = { "Help/Page1", "Help/Page2", "Help/Page3", "Help/Page4" };
 	static readonly string[] Tips = { "Tap a zombie to shoot it.", "Grenades clear crowds.", "Pick up the drops before they vanish.", "Brutes take many hits.", "" };
 	static readonly string[] SplashImages = { "NorvovikLogo" }, MenuImages = { "LoadingZombies1", "LoadingZombies2" };
 
