@@ -296,7 +296,7 @@ static class MenuScenes {
 			GameObject fence = B.Obj("Fence", scenery.transform);
 			fence.transform.localPosition = new Vector3(x, 0, 0);
 			B.Add<MeshFilter>(fence).sharedMesh = new Mesh { vertices = new[] { new Vector3(-1, 0, 0), new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(-1, 1, 0) },
-				uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) }, triangles = new List<int[]> { new[] { 0, 2, 1, 0, 3, 2 } } };
+				triangles = new List<int[]> { new[] { 0, 2, 1, 0, 3, 2 } } };
 			B.Add<MeshRenderer>(fence).materials = new[] { wood };
 		}
 		B.Add<GUIText>(B.Obj("FramerateDisplay")).gameObject.AddComponent(typeof(FramerateDisplay));

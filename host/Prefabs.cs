@@ -344,7 +344,7 @@ static class Prefabs {
 		GameObject root = B.Obj("CombatGui");
 		GameObject move = Child(root, "MovementJoystick", Vector3.zero), shoot = Child(root, "ShootJoystick", Vector3.zero);
 		foreach(GameObject j in new[] { move, shoot }) {
-			B.Add<GUITexture>(j, t => { t.texture = B.Tex(j.name, size, size); t.pixelInset = new Rect(pad, pad, size, size); });
+			B.Add<GUITexture>(j, t => t.pixelInset = new Rect(pad, pad, size, size));
 			B.Add<Joystick>(j, k => k.extentsRect = new Rect(0, 0, ext, ext));
 		}
 		// The weapon and grenade lists' icons (drawn by Player): buttons with no message, so touches on them do not aim.
@@ -357,7 +357,7 @@ static class Prefabs {
 			B.Add<GuiButton>(icon);
 		}
 		GameObject pause = Child(root, "PauseButton", Vector3.zero);
-		B.Add<GUITexture>(pause, t => { t.texture = B.Tex("PauseButton", btn, btn); t.pixelInset = new Rect(w / 2 - btn / 2, h - btn - 4, btn, btn); });
+		B.Add<GUITexture>(pause, t => t.pixelInset = new Rect(w / 2 - btn / 2, h - btn - 4, btn, btn));
 		B.Add<GuiButton>(pause, b => { b.target = root; b.message = "TogglePauseGame"; });
 		LazyControlSchemeComboBox combo = B.Add<LazyControlSchemeComboBox>(root, c => { c.guiDepth = -2; c.forceUseUpperArea = true; });
 		B.Add<OptionsScreen>(root, o => { o.controlScheme = combo; o.forceUseUpperArea = true; o.guiDepth = -1; });

@@ -20,11 +20,8 @@ static class Program {
 		return 0;
 	}
 
-	// Sets up the device and boots the first scene (the one holding Loading).
+	// Registers the scenes and boots the first one (the one holding Loading); the device and the random seed are the stand-in's.
 	static void Start(string firstScene) {
-		Screen.width = 480;
-		Screen.height = 320;
-		UnityEngine.Random.Seed(1);
 		MenuScenes.Register();
 		MapScenes.Register();
 		Engine.Boot(firstScene);

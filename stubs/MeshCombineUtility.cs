@@ -9,11 +9,10 @@ public class MeshCombineUtility {
 		public Matrix4x4 transform;
 	}
 
-	// One mesh holding every instance's vertices (moved by its transform), normals, uvs and the triangles of its
-	// chosen submesh; strips are not made here, so generateStrips changes nothing.
+	// One mesh holding every instance's vertices (moved by its transform) and the triangles of its chosen submesh;
+	// strips are not made here, so generateStrips changes nothing.
 	public static Mesh Combine(MeshInstance[] combines, bool generateStrips) {
-		List<Vector3> vertices = new List<Vector3>(), normals = new List<Vector3>();
-		List<Vector2> uv = new List<Vector2>();
+		List<Vector3> vertices = new List<Vector3>();
 		List<int> triangles = new List<int>();
 		foreach(MeshInstance ci in combines) {
 			Mesh m = ci.mesh;
@@ -22,10 +21,6 @@ public class MeshCombineUtility {
 			int offset = vertices.Count;
 			foreach(Vector3 v in m.vertices)
 				vertices.Add(ci.transform.MultiplyPoint(v));
-			for(int i = 0; i < m.vertices.Length; i++)
-				normals.Add(i < m.normals.Length ? ci.transform.MultiplyVector(m.normals[i]).normalized : Vector3.zero);
-			for(int i = 0; i < m.vertices.Length; i++)
-				uv.Add(i < m.uv.Length ? m.uv[i] : new Vector2(0, 0));
 			if(ci.subMeshIndex >= 0 && ci.subMeshIndex < m.triangles.Count)
 				foreach(int t in m.triangles[ci.subMeshIndex])
 					triangles.Add(t + offset);
@@ -33,8 +28,6 @@ public class MeshCombineUtility {
 		Mesh combined = new Mesh();
 		combined.name = "Combined Mesh";
 		combined.vertices = vertices.ToArray();
-		combined.normals = normals.ToArray();
-		combined.uv = uv.ToArray();
 		combined.triangles = new List<int[]> { triangles.ToArray() };
 		return combined;
 	}

@@ -90,8 +90,8 @@ namespace UnityEngine {
 			get { AnimationState s; return name != null && states.TryGetValue(name, out s) ? s : null; }
 		}
 
-		// Host setup: a clip of the given length (seconds); the first clip added is the default one.
-		internal AnimationState AddClip(string name, float length, WrapMode wrapMode = 0) {
+		// Host setup: a clip of the given length (seconds) that wraps as the animation does; the first clip added is the default one.
+		internal void AddClip(string name, float length) {
 			AnimationState s = this[name];
 			if(s == null) {
 				s = new AnimationState { name = name };
@@ -99,10 +99,9 @@ namespace UnityEngine {
 				order.Add(s);
 			}
 			s.length = length;
-			s.wrapMode = wrapMode != 0 ? wrapMode : wrap;
+			s.wrapMode = wrap;
 			if(clip == null)
 				clip = name;
-			return s;
 		}
 
 		internal bool isPlaying {
@@ -113,7 +112,6 @@ namespace UnityEngine {
 				return false;
 			}
 		}
-
 
 		public bool Play(string animation) { return Play(animation, 0); }
 

@@ -16,7 +16,7 @@ namespace UnityEngine {
 		public static int levelCount { get { return Engine.sceneNames.Count; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
-		public static void OpenURL(string url) { Engine.Output("[device] would open " + url); }
+		public static void OpenURL(string url) { Console.WriteLine("[device] would open " + url); }
 	}
 
 	public sealed class Resources {
@@ -52,8 +52,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Reload() { values = null; }
-
 		static void Set(string key, string value) {
 			Values[key] = value;
 			List<string> lines = new List<string>();
@@ -85,17 +83,12 @@ namespace UnityEngine {
 			frameCount++;
 			time += deltaTime;
 		}
-
-		internal static void Reset() {
-			time = 0f;
-			frameCount = 0;
-		}
 	}
 
 	public sealed class Debug {
-		public static void Log(object message) { Engine.Output(message == null ? "Null" : message.ToString()); }
-		public static void LogError(object message) { Engine.Output("Error: " + message); }
-		public static void LogWarning(object message) { Engine.Output("Warning: " + message); }
+		public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }

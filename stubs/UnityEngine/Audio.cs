@@ -14,9 +14,8 @@ namespace UnityEngine {
 	}
 
 	public sealed class AudioSource : Behaviour {
-		// What would have been heard, newest last (the last 200 lines).
+		// What would have been heard, newest last.
 		internal static List<string> log = new List<string>();
-		internal bool loop;
 		AudioClip c;
 		float vol = 1f, started;
 		bool playing;
@@ -34,34 +33,28 @@ namespace UnityEngine {
 		}
 
 		public bool isPlaying {
-			get { return playing && !Object.IsNull(c) && (loop || c.length <= 0f || Time.time - started < c.length); }
+			get { return playing && !Object.IsNull(c) && (c.length <= 0f || Time.time - started < c.length); }
 		}
 
 		public void Play() {
 			playing = !Object.IsNull(c);
 			started = Time.time;
 			if(playing)
-				Log("Play " + c.name + " on " + name + " volume " + vol);
+				log.Add("Play " + c.name + " on " + name + " volume " + vol);
 		}
 
 		public void Stop() { playing = false; }
 
 		public void PlayOneShot(AudioClip clip) {
 			if(!Object.IsNull(clip))
-				Log("PlayOneShot " + clip.name + " on " + name + " volume " + vol);
+				log.Add("PlayOneShot " + clip.name + " on " + name + " volume " + vol);
 		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) {
 			if(!Object.IsNull(clip))
-				Log("PlayClipAtPoint " + clip.name + " at " + position + " volume " + volume);
-		}
-
-		internal static void Log(string line) {
-			log.Add(line);
-			if(log.Count > 200)
-				log.RemoveAt(0);
+				log.Add("PlayClipAtPoint " + clip.name + " at " + position + " volume " + volume);
 		}
 	}
 }

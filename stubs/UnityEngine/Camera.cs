@@ -65,8 +65,6 @@ namespace UnityEngine {
 
 	public class Renderer : Component {
 		internal Material[] materials = new Material[0];
-		internal Vector3 boundsCenter;
-		internal Vector3 boundsSize = Vector3.one;
 		bool visible;
 
 		public bool enabled { get; set; } = true;
@@ -86,8 +84,8 @@ namespace UnityEngine {
 
 		public Material[] sharedMaterials { get { return (Material[]) materials.Clone(); } }
 
-		// World box: a box of boundsSize around boundsCenter in the object's space (unit cube by default).
-		public Bounds bounds { get { return Physics.Box(transform, boundsCenter, boundsSize); } }
+		// World box: the unit cube of the object's space.
+		public Bounds bounds { get { return Physics.Box(transform, Vector3.zero, Vector3.one); } }
 
 		public bool isVisible { get { return visible && !destroyed; } }
 
@@ -116,8 +114,6 @@ namespace UnityEngine {
 				if(!r.destroyed && r.go.active)
 					r.go.SendMessage(r.visible ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
 		}
-
-		internal static void Reset() { shown.Clear(); }
 	}
 
 	public sealed class MeshRenderer : Renderer {
@@ -125,8 +121,6 @@ namespace UnityEngine {
 
 	public sealed class Mesh : Object {
 		internal Vector3[] vertices = new Vector3[0];
-		internal Vector3[] normals = new Vector3[0];
-		internal Vector2[] uv = new Vector2[0];
 		internal List<int[]> triangles = new List<int[]> { new int[0] };
 
 		internal Mesh() {}

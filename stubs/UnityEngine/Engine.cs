@@ -9,10 +9,8 @@ namespace UnityEngine {
 		class Call { public MonoBehaviour b; public string method; public IEnumerator routine; public float at, repeat; public int frame; }
 
 		internal static List<GameObject> Live = new List<GameObject>();
-		internal static Action<string> Output = Console.WriteLine;
 		internal static bool assetMode;
 		internal static List<string> sceneNames = new List<string>();
-		internal static string loadedLevelName;
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -45,25 +43,7 @@ namespace UnityEngine {
 							yield return (T) c;
 		}
 
-		internal static void Reset() {
-			foreach(GameObject go in Live.ToArray())
-				Kill(go);
-			Live.Clear();
-			invokes.Clear();
-			routines.Clear();
-			doomed.Clear();
-			pendingLevel = null;
-			Time.Reset();
-			Input.Reset();
-			GUI.Reset();
-			Physics.Reset();
-			Renderer.Reset();
-		}
-
-		internal static void Boot(string firstScene) {
-			Reset();
-			LoadNow(firstScene);
-		}
+		internal static void Boot(string firstScene) { LoadNow(firstScene); }
 
 		internal static void Register(GameObject go) {
 			if(!go.isAsset)
@@ -127,7 +107,7 @@ namespace UnityEngine {
 			try {
 				result = m.Invoke(c, m.GetParameters().Length == 1 ? new object[] { arg } : null);
 			} catch(TargetInvocationException e) {
-				Output("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException);
+				Console.WriteLine("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException);
 			}
 			if(result is IEnumerator)
 				StartRoutine((MonoBehaviour) c, (IEnumerator) result);
@@ -206,7 +186,7 @@ namespace UnityEngine {
 			try {
 				more = call.routine.MoveNext();
 			} catch(Exception e) {
-				Output("Exception in coroutine of " + call.b.GetType().Name + ": " + e);
+				Console.WriteLine("Exception in coroutine of " + call.b.GetType().Name + ": " + e);
 				more = false;
 			}
 			if(!more) {
@@ -262,8 +242,7 @@ namespace UnityEngine {
 			foreach(GameObject go in Live.ToArray())
 				if((object)go.transform.par == null && !go.kept)
 					Kill(go);
-			Output("== scene " + name + " ==");
-			loadedLevelName = name;
+			Console.WriteLine("== scene " + name + " ==");
 			deferredAwake = new List<Component>();
 			try {
 				scenes[name]();

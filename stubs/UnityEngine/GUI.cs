@@ -6,7 +6,6 @@ using System.Text;
 
 namespace UnityEngine {
 	public class Texture : Object {
-		internal Texture() {}
 		internal Texture(string name, int width, int height) { this.name = name; this.width = width; this.height = height; }
 		public int width { get; internal set; }
 		public int height { get; internal set; }
@@ -98,7 +97,7 @@ namespace UnityEngine {
 		internal static List<GUIRecord> Recorded = new List<GUIRecord>();
 		internal static List<Vector2> groups = new List<Vector2>();
 		internal static List<Area> areas = new List<Area>();
-		internal static Area root = new Area();
+		internal static Area root = new Area { w = Screen.width };
 		static bool clickUsed, textUsed;
 
 		internal static GUISkin DefaultSkin {
@@ -134,12 +133,6 @@ namespace UnityEngine {
 		internal static void EndFrame() {
 			Recorded = drawing;
 			drawing = new List<GUIRecord>();
-		}
-
-		internal static void Reset() {
-			drawing = new List<GUIRecord>();
-			Recorded = new List<GUIRecord>();
-			BeginScript();
 		}
 
 		internal static string Dump() {
@@ -243,7 +236,6 @@ namespace UnityEngine {
 	}
 
 	public sealed class GUITexture : Behaviour {
-		internal Texture texture = null;
 		public Rect pixelInset { get; set; }
 	}
 

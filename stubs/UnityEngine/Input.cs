@@ -8,7 +8,8 @@ namespace UnityEngine {
 	public enum ScreenOrientation { LandscapeLeft, LandscapeRight }
 
 	public struct Touch {
-		public int fingerId { get; internal set; }
+		// One finger here, so always 0.
+		public int fingerId { get; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
@@ -21,8 +22,8 @@ namespace UnityEngine {
 
 	public sealed class Screen {
 		Screen() {}
-		public static int width { get; internal set; } = 480;
-		public static int height { get; internal set; } = 320;
+		public static int width { get; } = 480;
+		public static int height { get; } = 320;
 		public static bool showCursor { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
@@ -31,9 +32,9 @@ namespace UnityEngine {
 	public sealed class Input {
 		Input() {}
 
-		internal class QueuedTouch { public TouchPhase phase; public float x, y; public int finger; }
+		internal class QueuedTouch { public TouchPhase phase; public float x, y; }
 		internal class Frame {
-			public List<QueuedTouch> touches = new List<QueuedTouch>();
+			public QueuedTouch touch;
 			public List<string> keys = new List<string>();
 			public string text;
 			public bool hasClick;
@@ -41,14 +42,15 @@ namespace UnityEngine {
 		}
 
 		static List<Frame> queue = new List<Frame>();
-		static SortedDictionary<int, Vector2> held = new SortedDictionary<int, Vector2>();
+		// Where the finger rests while it is down.
+		static Vector2? held;
 		static List<Touch> touches = new List<Touch>();
 		static List<string> keys = new List<string>();
 		static Vector3 mouse;
 		internal static string text;
 		internal static bool hasClick;
 		internal static Vector2 click;
-		internal static Vector2 guiMouse;
+		internal static Vector2 guiMouse = new Vector2(0, Screen.height);
 
 		public static int touchCount { get { return touches.Count; } }
 		public static bool anyKey { get { return keys.Count > 0 || touches.Count > 0; } }
@@ -67,27 +69,26 @@ namespace UnityEngine {
 			return queue[k];
 		}
 
-		static bool FingerFree(int k, int finger) {
-			return k >= queue.Count || !queue[k].touches.Exists(t => t.finger == finger);
+		static bool TouchFree(int k) {
+			return k >= queue.Count || queue[k].touch == null;
 		}
 
-
-		internal static void QueueTouch(TouchPhase phase, float x, float yFromTop, int fingerId = 0) {
+		internal static void QueueTouch(TouchPhase phase, float x, float yFromTop) {
 			int k = 0;
-			while(!FingerFree(k, fingerId))
+			while(!TouchFree(k))
 				k++;
-			At(k).touches.Add(new QueuedTouch { phase = phase, x = x, y = yFromTop, finger = fingerId });
+			At(k).touch = new QueuedTouch { phase = phase, x = x, y = yFromTop };
 		}
 
-		internal static void QueueTap(float x, float yFromTop, int fingerId = 0) {
+		internal static void QueueTap(float x, float yFromTop) {
 			int k = 0;
-			while(!FingerFree(k, fingerId) || !FingerFree(k + 1, fingerId) || (k < queue.Count && queue[k].hasClick))
+			while(!TouchFree(k) || !TouchFree(k + 1) || (k < queue.Count && queue[k].hasClick))
 				k++;
 			Frame f = At(k);
-			f.touches.Add(new QueuedTouch { phase = TouchPhase.Began, x = x, y = yFromTop, finger = fingerId });
+			f.touch = new QueuedTouch { phase = TouchPhase.Began, x = x, y = yFromTop };
 			f.hasClick = true;
 			f.click = new Vector2(x, yFromTop);
-			At(k + 1).touches.Add(new QueuedTouch { phase = TouchPhase.Ended, x = x, y = yFromTop, finger = fingerId });
+			At(k + 1).touch = new QueuedTouch { phase = TouchPhase.Ended, x = x, y = yFromTop };
 		}
 
 		internal static void QueueKey(string key) {
@@ -114,22 +115,17 @@ namespace UnityEngine {
 			text = f.text;
 			hasClick = f.hasClick;
 			click = f.click;
-			HashSet<int> seen = new HashSet<int>();
-			foreach(QueuedTouch q in f.touches) {
+			QueuedTouch q = f.touch;
+			if(q != null) {
 				Vector2 pos = new Vector2(q.x, Screen.height - q.y);
-				Vector2 prev;
-				Vector2 delta = q.phase != TouchPhase.Began && held.TryGetValue(q.finger, out prev) ? new Vector2(pos.x - prev.x, pos.y - prev.y) : new Vector2(0, 0);
-				touches.Add(new Touch { fingerId = q.finger, position = pos, deltaPosition = delta, phase = q.phase });
-				seen.Add(q.finger);
+				Vector2 delta = q.phase != TouchPhase.Began && held != null ? new Vector2(pos.x - held.Value.x, pos.y - held.Value.y) : new Vector2(0, 0);
+				touches.Add(new Touch { position = pos, deltaPosition = delta, phase = q.phase });
 				if(q.phase == TouchPhase.Ended || q.phase == TouchPhase.Canceled)
-					held.Remove(q.finger);
+					held = null;
 				else
-					held[q.finger] = pos;
-			}
-			foreach(KeyValuePair<int, Vector2> h in held)
-				if(!seen.Contains(h.Key))
-					touches.Add(new Touch { fingerId = h.Key, position = h.Value, deltaPosition = new Vector2(0, 0), phase = TouchPhase.Stationary });
-			touches.Sort((a, b) => a.fingerId.CompareTo(b.fingerId));
+					held = pos;
+			} else if(held != null)
+				touches.Add(new Touch { position = held.Value, deltaPosition = new Vector2(0, 0), phase = TouchPhase.Stationary });
 			if(hasClick)
 				mouse = new Vector3(click.x, Screen.height - click.y, 0);
 			else if(touches.Count > 0)
@@ -141,19 +137,6 @@ namespace UnityEngine {
 			keys.Clear();
 			text = null;
 			hasClick = false;
-		}
-
-		internal static void Reset() {
-			queue.Clear();
-			held.Clear();
-			touches.Clear();
-			keys.Clear();
-			axes.Clear();
-			text = null;
-			hasClick = false;
-			mouse = new Vector3(0, 0, 0);
-			guiMouse = new Vector2(0, Screen.height);
-			deviceOrientation = DeviceOrientation.LandscapeLeft;
 		}
 	}
 }

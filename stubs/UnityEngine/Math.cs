@@ -11,22 +11,9 @@ namespace UnityEngine {
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		internal static Vector2 one { get { return new Vector2(1, 1); } }
-
-		internal float sqrMagnitude { get { return x * x + y * y; } }
-		internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		internal Vector2 normalized {
-			get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; }
-		}
 
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 
-		public override bool Equals(object other) {
-			if (!(other is Vector2)) return false;
-			Vector2 v = (Vector2)other;
-			return x.Equals(v.x) && y.Equals(v.y);
-		}
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 		public override string ToString() {
 			return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ")";
 		}
@@ -38,7 +25,6 @@ namespace UnityEngine {
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		internal Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0; }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -55,9 +41,7 @@ namespace UnityEngine {
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		internal static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-		internal static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		internal static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
@@ -72,8 +56,6 @@ namespace UnityEngine {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
-		internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -82,12 +64,6 @@ namespace UnityEngine {
 		public static bool operator ==(Vector3 lhs, Vector3 rhs) { return (lhs - rhs).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
 
-		public override bool Equals(object other) {
-			if (!(other is Vector3)) return false;
-			Vector3 v = (Vector3)other;
-			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
-		}
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString() {
 			return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", " + z.ToString("F1", CultureInfo.InvariantCulture) + ")";
 		}
@@ -151,7 +127,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(Deg360(ex), Deg360(ey), Deg360(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg360(double rad) {
@@ -235,11 +210,6 @@ namespace UnityEngine {
 				point.y + qw * ty + (qz * tx - qx * tz),
 				point.z + qw * tz + (qx * ty - qy * tx));
 		}
-
-		public override string ToString() {
-			return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", "
-				+ z.ToString("F1", CultureInfo.InvariantCulture) + ", " + w.ToString("F1", CultureInfo.InvariantCulture) + ")";
-		}
 	}
 
 	public struct Matrix4x4 {
@@ -269,9 +239,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static Matrix4x4 identity {
-			get { Matrix4x4 m = new Matrix4x4(); m.m00 = 1; m.m11 = 1; m.m22 = 1; m.m33 = 1; return m; }
-		}
 		internal static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
 		internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
@@ -295,11 +262,7 @@ namespace UnityEngine {
 		internal Vector3 MultiplyPoint3x4(Vector3 v) {
 			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
 		}
-		internal Vector3 MultiplyVector(Vector3 v) {
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-		}
 
-		internal Matrix4x4 inverse { get { return Inverse(this); } }
 		internal Matrix4x4 Inverse() { return Inverse(this); }
 
 		// General inverse by Gauss-Jordan elimination; a singular matrix gives the zero matrix, as in Unity.
@@ -336,20 +299,10 @@ namespace UnityEngine {
 			}
 			return res;
 		}
-
-		public override string ToString() {
-			string s = "";
-			for (int r = 0; r < 4; r++) {
-				for (int c = 0; c < 4; c++) s += this[r, c].ToString("F5", CultureInfo.InvariantCulture) + (c < 3 ? "\t" : "\n");
-			}
-			return s;
-		}
 	}
 
 	public struct Mathf {
 		public const float Infinity = float.PositiveInfinity;
-		internal const float NegativeInfinity = float.NegativeInfinity;
-		internal const float PI = (float)Math.PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Clamp(float value, float min, float max) {
@@ -363,17 +316,6 @@ namespace UnityEngine {
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-
-		internal static float Min(float a, float b) { return a < b ? a : b; }
-		internal static int Max(int a, int b) { return a > b ? a : b; }
-		internal static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
-		internal static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		internal static float Sin(float f) { return (float)Math.Sin(f); }
-		internal static float Cos(float f) { return (float)Math.Cos(f); }
-		internal static float Tan(float f) { return (float)Math.Tan(f); }
-		internal static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		internal static float Sign(float f) { return f >= 0 ? 1f : -1f; }
-		internal static float Floor(float f) { return (float)Math.Floor(f); }
 	}
 
 	public struct Rect {
@@ -384,15 +326,8 @@ namespace UnityEngine {
 
 		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 
-		internal Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-
 		public bool Contains(Vector2 point) {
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-		}
-
-		public override string ToString() {
-			CultureInfo ci = CultureInfo.InvariantCulture;
-			return "(x:" + x.ToString("F2", ci) + ", y:" + y.ToString("F2", ci) + ", width:" + width.ToString("F2", ci) + ", height:" + height.ToString("F2", ci) + ")";
 		}
 	}
 
@@ -403,13 +338,10 @@ namespace UnityEngine {
 		internal Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
 		public Vector3 center { get { return m_Center; } internal set { m_Center = value; } }
-		internal Vector3 size { get { return m_Extents * 2; } set { m_Extents = value * 0.5f; } }
 		public Vector3 min { get { return m_Center - m_Extents; } }
 		public Vector3 max { get { return m_Center + m_Extents; } }
 
 		internal void Expand(float amount) { m_Extents = m_Extents + Vector3.one * (amount * 0.5f); }
-
-		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 
 	public struct Color {
@@ -419,23 +351,10 @@ namespace UnityEngine {
 		public float a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		internal Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
 
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		internal static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-		public override bool Equals(object other) {
-			if (!(other is Color)) return false;
-			Color c = (Color)other;
-			return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-		}
-		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-		public override string ToString() {
-			CultureInfo ci = CultureInfo.InvariantCulture;
-			return "RGBA(" + r.ToString("F3", ci) + ", " + g.ToString("F3", ci) + ", " + b.ToString("F3", ci) + ", " + a.ToString("F3", ci) + ")";
-		}
 	}
 
 	public struct Ray {
@@ -444,18 +363,15 @@ namespace UnityEngine {
 
 		internal Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
 
-		internal Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		internal Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
+		internal Vector3 origin { get { return m_Origin; } }
+		internal Vector3 direction { get { return m_Direction; } }
 	}
 
 	public sealed class Random {
+		// One seed, so runs repeat.
 		static System.Random rng = new System.Random(1);
 
 		Random() { }
-
-		internal static void Seed(int seed) { rng = new System.Random(seed); }
 
 		// Uniform in [0, 1], both ends included.
 		internal static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }

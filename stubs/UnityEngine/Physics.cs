@@ -21,26 +21,17 @@ namespace UnityEngine {
 	public struct RaycastHit {
 		public Vector3 point { get; internal set; }
 		public Collider collider { get; internal set; }
-		internal float distance;
-		internal Vector3 normal;
 	}
 
 	public class Collision {
-		internal Collision(Collider collider, Vector3 relativeVelocity) { this.collider = collider; this.relativeVelocity = relativeVelocity; }
+		internal Collision(Collider collider) { this.collider = collider; }
 		internal Collider collider;
-		internal Vector3 relativeVelocity;
 		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public class ControllerColliderHit {
-		internal ControllerColliderHit(CharacterController controller, Collider collider, Vector3 moveDirection) {
-			this.controller = controller;
-			this.collider = collider;
-			this.moveDirection = moveDirection;
-		}
-		internal CharacterController controller;
-		internal Vector3 moveDirection;
-		public Collider collider { get; internal set; }
+		internal ControllerColliderHit(Collider collider) { this.collider = collider; }
+		public Collider collider { get; }
 	}
 
 	public class Collider : Component {
@@ -107,13 +98,12 @@ namespace UnityEngine {
 			grounded = (motion.y < 0f && (blocked & 2) != 0) || (motion.y <= 0f && Physics.Hits(Physics.Shift(me, new Vector3(0, -0.01f, 0)), me, boxes));
 			foreach(Collider c in hits)
 				if(!Object.IsNull(c) && !destroyed)
-					go.SendMessage("OnControllerColliderHit", new ControllerColliderHit(this, c, motion.normalized), SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnControllerColliderHit", new ControllerColliderHit(c), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	public sealed class Rigidbody : Component {
-		internal Vector3 velocity, angularVelocity, force, torque;
-		internal float mass = 1f;
+		internal Vector3 velocity, force;
 
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
@@ -125,10 +115,11 @@ namespace UnityEngine {
 
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if(!isKinematic && mode == ForceMode.Impulse)
-				velocity = velocity + force * (1f / mass);
+				velocity = velocity + force;
 		}
 
-		public void AddRelativeTorque(Vector3 torque) { this.torque = this.torque + transform.TransformDirection(torque); }
+		// Nothing here turns a body, so torque has no effect.
+		public void AddRelativeTorque(Vector3 torque) { }
 	}
 
 	public class Physics {
@@ -140,16 +131,10 @@ namespace UnityEngine {
 		static Dictionary<long, Collider[]> triggers = new Dictionary<long, Collider[]>();
 		static Dictionary<long, Collider[]> contacts = new Dictionary<long, Collider[]>();
 
-		static Physics() { Reset(); }
-
-		// Clears ignore pairs, trigger and contact state; the NoCollision layer touches nothing.
-		internal static void Reset() {
-			ignored.Clear();
-			ignoredLayers.Clear();
-			triggers.Clear();
-			contacts.Clear();
+		// The NoCollision layer touches nothing.
+		static Physics() {
 			for(int l = 0; l < 32; l++)
-				IgnoreLayerCollision(16, l, true);
+				ignoredLayers.Add(Key(16, l));
 		}
 
 		static long Key(int a, int b) { return a < b ? ((long) a << 32) | (uint) b : ((long) b << 32) | (uint) a; }
@@ -157,13 +142,6 @@ namespace UnityEngine {
 		public static void IgnoreCollision(Collider collider1, Collider collider2) {
 			if(!Object.IsNull(collider1) && !Object.IsNull(collider2))
 				ignored.Add(Key(collider1.id, collider2.id));
-		}
-
-		internal static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) {
-			if(ignore)
-				ignoredLayers.Add(Key(layer1, layer2));
-			else
-				ignoredLayers.Remove(Key(layer1, layer2));
 		}
 
 		// Two different colliders that may interact at all: not ignored by pair or by layer.
@@ -290,7 +268,6 @@ namespace UnityEngine {
 					continue;
 				Bounds b = c.bounds;
 				double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
-				int axis = -1;
 				bool miss = false;
 				for(int i = 0; i < 3 && !miss; i++) {
 					double oi = Comp(o, i), di = Comp(d, i), l = Comp(b.min, i), h = Comp(b.max, i);
@@ -300,20 +277,18 @@ namespace UnityEngine {
 					}
 					double t1 = (l - oi) / di, t2 = (h - oi) / di;
 					if(t1 > t2) { double t = t1; t1 = t2; t2 = t; }
-					if(t1 > tmin) { tmin = t1; axis = i; }
+					if(t1 > tmin) tmin = t1;
 					if(t2 < tmax) tmax = t2;
 					miss = tmin > tmax;
 				}
-				if(miss || tmin < 0 || axis < 0 || tmin > best)
+				if(miss || tmin < 0 || tmin > best)
 					continue;
 				if(found && tmin == best)
 					continue;
 				found = true;
 				best = (float) tmin;
 				hitInfo.collider = c;
-				hitInfo.distance = best;
 				hitInfo.point = o + d * best;
-				hitInfo.normal = Axis(axis, Comp(d, axis) > 0 ? -1f : 1f);
 			}
 			return found;
 		}
@@ -343,10 +318,8 @@ namespace UnityEngine {
 		static void Move(Rigidbody rb, float dt, List<Collider> all) {
 			if(rb.useGravity)
 				rb.velocity = rb.velocity + gravity * dt;
-			rb.velocity = rb.velocity + rb.force * (dt / rb.mass);
-			rb.angularVelocity = rb.angularVelocity + rb.torque * (dt / rb.mass);
+			rb.velocity = rb.velocity + rb.force * dt;
 			rb.force = Vector3.zero;
-			rb.torque = Vector3.zero;
 			List<Collider> own = new List<Collider>();
 			foreach(Collider c in all)
 				if(!c.destroyed && !c.isTrigger && (object)c.attachedRigidbody == rb)
@@ -411,9 +384,9 @@ namespace UnityEngine {
 				rb.velocity = Vector3.zero;
 			foreach(Collider[] p in fresh) {
 				if(!Object.IsNull(p[0]) && !Object.IsNull(p[1]))
-					p[0].go.SendMessage("OnCollisionEnter", new Collision(p[1], v), SendMessageOptions.DontRequireReceiver);
+					p[0].go.SendMessage("OnCollisionEnter", new Collision(p[1]), SendMessageOptions.DontRequireReceiver);
 				if(!Object.IsNull(p[0]) && !Object.IsNull(p[1]))
-					p[1].go.SendMessage("OnCollisionEnter", new Collision(p[0], -v), SendMessageOptions.DontRequireReceiver);
+					p[1].go.SendMessage("OnCollisionEnter", new Collision(p[0]), SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
