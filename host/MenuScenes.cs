@@ -185,7 +185,7 @@ static class MenuScenes {
 		});
 	}
 
-	static GameObject roamPrefab1, roamPrefab2, zBoy, bBoy;
+	static GameObject roamPrefab1, roamPrefab2;
 
 	static GameObject Roamer(string name, MeshRenderer area) {
 		GameObject go = B.Obj(name, null, "Untagged", LayerMask.NameToLayer("Characters"));
@@ -200,8 +200,6 @@ static class MenuScenes {
 	static void MainMenu() {
 		roamPrefab1 = roamPrefab1 ?? Engine.Asset(() => Roamer("RoamZombieFemale", null));
 		roamPrefab2 = roamPrefab2 ?? Engine.Asset(() => Roamer("RoamZombieJerix", null));
-		zBoy = zBoy ?? Engine.Asset(() => Prefabs.Dancer("ZBoy"));
-		bBoy = bBoy ?? Engine.Asset(() => Prefabs.Dancer("BBoy"));
 
 		GameObject cam = B.MainCamera(B.Obj("Main Camera"));
 		cam.transform.position = new Vector3(0, 8, -14);
@@ -282,7 +280,7 @@ static class MenuScenes {
 		B.Add<RoamSpawn>(B.Obj("RoamSpawn"), r => { r.zombie = new[] { roamPrefab1.transform, roamPrefab2.transform }; r.roamArea = area; });
 		GameObject show = B.Obj("ZBoyShow");
 		show.transform.position = new Vector3(5, 0, 4);
-		B.Add<ZBoyShow>(show, z => { z.zBoy = zBoy.transform; z.bBoy = bBoy.transform; });
+		B.Add<ZBoyShow>(show, z => { z.zBoy = Prefabs.zBoy; z.bBoy = Prefabs.bBoy; });
 		GameObject by = B.Obj("Bystander");
 		B.Add<Animation>(by).AddClip("Idle", 2f);
 		B.Add<Bystander>(by);

@@ -8,6 +8,8 @@ static class Prefabs {
 		"Spewer", "SpewerRapid", "SpewerCloud", "Bloater", "BloaterFast", "BloaterCloud", "Brute" };
 	static readonly string[] Taunts = { "Start", "Shotgun", "ShotgunEquip", "AutoFire", "Throw", "Explode", "Molotov", "Win", "LowHealth" };
 	static GameObject gameData;
+	// The breakdancers, shared by the easter egg and the main menu's show.
+	internal static Transform sBoy, zBoy, bBoy;
 	static Transform bullet, boom, fire, mineBoom, bloaterBoom, spit;
 	static Rigidbody fragBody, molotovBody, mineBody, spitBody;
 
@@ -328,7 +330,7 @@ static class Prefabs {
 		return go;
 	}
 
-	internal static GameObject Dancer(string name) {
+	static GameObject Dancer(string name) {
 		GameObject go = B.Obj(name);
 		string[] dances = { "Windmill", "Headspin", "Freeze" };
 		Anim(go, 3f, dances);
@@ -426,8 +428,9 @@ static class Prefabs {
 			B.Add<ParticleAnimator>(go, a => a.autodestruct = true);
 			return go;
 		});
-		Transform sBoy = Engine.Asset(() => Dancer("SBoy")).transform, zBoy = Engine.Asset(() => Dancer("ZBoy")).transform;
-		Transform bBoy = Engine.Asset(() => Dancer("BBoy")).transform;
+		sBoy = Engine.Asset(() => Dancer("SBoy")).transform;
+		zBoy = Engine.Asset(() => Dancer("ZBoy")).transform;
+		bBoy = Engine.Asset(() => Dancer("BBoy")).transform;
 		B.Prefab("EasterEggs/Breakdance", () => {
 			GameObject go = B.Obj("Breakdance");
 			B.Add<Breakdance>(go, b => { b.sBoy = sBoy; b.zBoy = zBoy; b.bBoy = bBoy; });

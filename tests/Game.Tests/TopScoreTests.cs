@@ -51,7 +51,7 @@ shot", dir));
 		Assert.Equal(12, Directory.GetFiles(dir, "TopScore*.txt").Length);
 	}
 
-	// Starts a round from the main menu (on the Test map for survival) and lets the zombies kill the
+	// Starts a round from the main menu (on the first map for survival) and lets the zombies kill the
 	// player, then empties the name field.
 	static string Round(string mode, string difficulty) {
 		return @"frames 150
