@@ -28,10 +28,12 @@ public class LevelTests {
 
 	static List<int> Ints(string output, string what) { return Got(output, what).Select(int.Parse).ToList(); }
 
+	// The table holds no normals, so every pick after the delay is a special: the table is shuffled with an unseeded
+	// System.Random, and with normals in it a run could pick none.
 	[Fact]
 	public void SurvivalSpawnsNormalsFirstThenTheTableUnderTheLimit() {
 		const string specials = "find Lunger\nfind Spewer\nfind Bloater\nfind Brute\n";
-		string output = HostRun.Run(Survival + "click Diff-Normal\nclick Diff-Easy\nclick Button-Ok\n"
+		string output = HostRun.Run($"frames 150\nset {SpawnerSurvival}normalZombieRarity 0\n" + Survival + "click Diff-Normal\nclick Diff-Easy\nclick Button-Ok\n"
 			+ $"click Button-Start\nframes 230\nfind Normal\n{specials}get {SpawnerSurvival}spawnRate\n" + Sweep(120) + specials
 			+ $"get {SpawnerSurvival}spawnRate\n"
 			+ $"get {SpawnerSurvival}numberZombiesAlive\nget {SpawnerSurvival}numberZombieCorpses\nget {SpawnerSurvival}zombieLimit");
