@@ -42,7 +42,7 @@ public class Campaign : MonoBehaviour {
 	public void SetStage(int idx) { // used by debugger to test final stage quickly
 		// Takes a 1-based stage number and stores the index before it, so that LoadNextStage lands
 		// on that stage. For example, SetStage(3) stores 2 - 1 = 1.
-		this.currentStage = idx - 1; // idx refers to actual stage count, which is -1 to index
+		this.currentStage = idx - 2; // idx refers to actual stage count, which is -1 to index, and -1 again for LoadNextStage
 	}
 	
 	public bool MoreStages() {

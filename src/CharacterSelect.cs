@@ -204,8 +204,8 @@ public class CharacterSelect : GuiScreen
 				Touch touch = Input.GetTouch(i);
 
 				// Touch y is measured from the bottom, GUI rects from the top, so it is flipped
-				// before the hit test.
-				float flippedY = Screen.height - touch.position.y;
+				// and moved into the screen's group before the hit test.
+				float flippedY = Screen.height - touch.position.y - MainMenuGui.GetUpperAreaUsage();
             
 				// char list
 				bool charListContains = charListRect.Contains(new Vector2(touch.position.x, flippedY));

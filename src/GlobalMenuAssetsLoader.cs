@@ -13,8 +13,9 @@ public class GlobalMenuAssetsLoader : MonoBehaviour
 	{
 		Game.Init();
 		string resolution = Game.GetResolutionUsed();
-		// Loads from Gui/<resolution>/GlobalMenuAssets. Every Awake replaces g with a new
-		// instance.
-		g = ((GameObject)Instantiate(Resources.Load("Gui/" + resolution + "/GlobalMenuAssets"))).GetComponent<GlobalMenuAssets>();
+		// Loads from Gui/<resolution>/GlobalMenuAssets once; the instance is kept across scene
+		// loads, so later Awakes reuse it.
+		if(g == null)
+			g = ((GameObject)Instantiate(Resources.Load("Gui/" + resolution + "/GlobalMenuAssets"))).GetComponent<GlobalMenuAssets>();
 	}
 }

@@ -189,7 +189,7 @@ public class InGameMenuGui : MonoBehaviour
 				pauseButton.SetActiveRecursively(false);
 			}
 		
-			if(GUI.Button(new Rect(g.menuRightEdge - helpStyle.normal.background.width, g.inGameMenuY + g.menuHeight + g.menuYPadding, helpStyle.normal.background.width, helpStyle.normal.background.height), string.Empty, helpStyle))
+			if(helpScreen != null && GUI.Button(new Rect(g.menuRightEdge - helpStyle.normal.background.width, g.inGameMenuY + g.menuHeight + g.menuYPadding, helpStyle.normal.background.width, helpStyle.normal.background.height), string.Empty, helpStyle))
 			{
 				SoundControl.GetSingleton().PlayDefaultButton();
 				

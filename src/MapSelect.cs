@@ -169,7 +169,7 @@ public class MapSelect : GuiScreen
 			{
 				Touch touch = Input.GetTouch(i);
 				
-				float flippedY = Screen.height - touch.position.y;
+				float flippedY = Screen.height - touch.position.y - MainMenuGui.GetUpperAreaUsage();
             
 				// map list
 				bool listContains = listRect.Contains(new Vector2(touch.position.x, flippedY));

@@ -1306,13 +1306,13 @@ public class Player : MonoBehaviour
 		times.Add(Time.time);
 		
 		// An odd count means a pause or unpause stamp is missing or StartTimer was never called,
-		// and the loop below would then read past the end of the list.
+		// and the loop below then leaves the unpaired last stamp out.
 		if(times.Count % 2 != 0)
 			Debug.LogError("times.Count not even: " + times.Count);
 		
 		float totalSeconds = 0.0f;
-		// This loop reads times[i + 1], so it relies on the count being even.
-		for(int i = 0; i < times.Count; i += 2)
+		// This loop reads times[i + 1], so it stops before an unpaired last stamp.
+		for(int i = 0; i + 1 < times.Count; i += 2)
 		{
 			totalSeconds += times[i + 1] - times[i];
 		}

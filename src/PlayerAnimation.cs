@@ -137,11 +137,11 @@ public class PlayerAnimation : MonoBehaviour {
 		// uses the plain side clips.
 		if(moveDirection.z < 0) {
 			if(moveDirection.x > 0) {
-				characterAnimation.CrossFade("MoveBackRight"+stanceName);
+				characterAnimation.Blend("MoveBackRight"+stanceName);
 				characterAnimation["MoveBackRight"+stanceName].weight = moveDirection.x;
 			}
 			else if(moveDirection.x < 0) {
-				characterAnimation.CrossFade("MoveBackLeft"+stanceName);
+				characterAnimation.Blend("MoveBackLeft"+stanceName);
 				characterAnimation["MoveBackLeft"+stanceName].weight = -moveDirection.x;
 			}
 			else if(moveDirection.x == 0) {
@@ -153,11 +153,11 @@ public class PlayerAnimation : MonoBehaviour {
 		} 
 		else {
 			if(moveDirection.x > 0) {
-				characterAnimation.CrossFade("MoveRight"+stanceName);
+				characterAnimation.Blend("MoveRight"+stanceName);
 				characterAnimation["MoveRight"+stanceName].weight = moveDirection.x;
 			}
 			else if(moveDirection.x < 0) {
-				characterAnimation.CrossFade("MoveLeft"+stanceName);
+				characterAnimation.Blend("MoveLeft"+stanceName);
 				characterAnimation["MoveLeft"+stanceName].weight = -moveDirection.x;
 			}
 			else if(moveDirection.x == 0) {

@@ -42,8 +42,8 @@ public class ScrollingGui : MonoBehaviour
 	
 	void InitContentPosition()
 	{
-		// Only the Up direction sets a start position; Down keeps whatever y the content already
-		// has.
+		// Up and one-direction Down set a start position, Down's just above the view; ping-pong
+		// Down keeps whatever y the content already has.
 		if(usedDirection == Direction.Up)
 		{
 			if(scrollType == ScrollType.PingPong)
@@ -51,6 +51,8 @@ public class ScrollingGui : MonoBehaviour
 			else
 				scrolledRect.y= drawCoords.height;
 		}
+		else if(scrollType == ScrollType.OneDirection)
+			scrolledRect.y= -scrolledRect.height;
 	}
 	
 	void OnInitScrolling()

@@ -539,7 +539,7 @@ public class SpawnSystem : MonoBehaviour
 		if( debugLabel != null )
 		{
 			debugLabel.text = "Resolution: "
-							+ Screen.height + "x" + Screen.width
+							+ Screen.width + "x" + Screen.height
 							+ "\nLast FPS Reading: "
 							+ lastFPS
 							+ "\nLast Update: "

@@ -171,6 +171,12 @@ public class Spewer : Zombie
 					SetState(CharacterState.Idle);
 				}
 			}
+			// Without animation, the attack ends with the last burst's shot.
+			else if (currentBurstCount == burstCount)
+			{
+				currentBurstCount = 0;
+				SetState(CharacterState.Idle);
+			}
 		}
 	}
 	

@@ -79,6 +79,7 @@ public class ZombieRoam : MonoBehaviour
 			newDestination = new Vector3(xPos, 0, zPos);
 			
 			targetRot = newDestination - transform.position;
+			targetRot.y = 0;
 			targetRot.Normalize();
 			targetRotQuat = Quaternion.LookRotation(targetRot);
 		}

@@ -162,6 +162,13 @@ namespace UnityEngine {
 			s.Start();
 		}
 
+		// Starts the state; the others keep playing.
+		public void Blend(string animation) {
+			AnimationState s = this[animation];
+			if(s != null)
+				s.Start();
+		}
+
 		// Once a frame for each enabled Animation on an active object: enabled states advance by dt * speed.
 		internal static void Step(float dt) {
 			foreach(Animation a in Engine.Active<Animation>()) {

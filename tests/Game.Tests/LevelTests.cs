@@ -85,6 +85,9 @@ public class LevelTests {
 		// The explosions log their end: the bloater's, and the spewer's projectiles' where they landed.
 		Assert.Contains("BloaterExplosion(Clone): current lifetime", output);
 		Assert.Contains("SpewerSplash(Clone): current lifetime", output);
+		// Without animation, a spewer ends its burst and spits again.
+		string still = HostRun.Run(TestBed + "set Spewer(Clone) Spewer.enableAnimation False\nframes 200");
+		Assert.True(Regex.Matches(still, @"SpewerSplash\(Clone\): current lifetime").Count >= 2);
 	}
 
 	// The host's campaign: Suburbs, Farm, Mall, two small waves each (groups of normals, lungers, a bloater).
@@ -126,6 +129,10 @@ public class LevelTests {
 		Assert.Contains("[Button-ExitToMainMenu]", screens[4]);
 		Assert.Contains("== scene 3-MainMenu ==", output.Substring(output.LastIndexOf("== scene Suburbs ==")));
 		Assert.Contains("[Button-Play]", screens[5]);
+		// A map without a help screen leaves the help button out.
+		string noHelp = HostRun.Run("set HelpScreen GameObject.active False\nframes 60\n" + Pause + "shot", scene: "Suburbs");
+		Assert.Contains("[Button-Options]", noHelp);
+		Assert.DoesNotContain("[Button-Help]", noHelp);
 	}
 
 	[Fact]

@@ -72,9 +72,9 @@ public class MenuTests {
 	public void CharacterIsSavedAndShownAndAllSpawnsOffUnlocksBlocky() {
 		string dir = HostRun.NewDataDir();
 		string[] shots = HostRun.Shots(Menu(Survival + "click Icon-Spawns; click SPAWN NORMALS; click SPAWN LUNGERS; click SPAWN SPEWERS; "
-			+ "click SPAWN BLOATERS; click SPAWN BRUTES; click Button-Ok; click Char-Male; shot; click Char-BlockyFemale; "
+			+ "click SPAWN BLOATERS; click SPAWN BRUTES; click Button-Ok; click Char-Male; frames 30; drag 400 269 300 269; shot; click Char-BlockyFemale; "
 			+ "click Char-BlockyFemale; shot; click Button-Back; click Mode-Assault; click Button-Ok; shot", dir));
-		Has(shots[0], "<Char-BlockyMale>");
+		Has(shots[0], "<Char-BlockyMale>", "<Char-Male-Selected> [button] (100,");
 		Has(shots[1], "\"BLOCKYFEMALE\"");
 		Has(shots[2], "<Title-Assault>", "\"BLOCKYFEMALE\"");
 		Assert.Equal(new[] { "1", "4", "BlockyFemale" }, Prefs(dir, "BlockyUnlocked", "CharacterIdx", "Character"));
@@ -83,7 +83,10 @@ public class MenuTests {
 	[Fact]
 	public void MapIsSavedAndShownOnSurvivalScreen() {
 		string dir = HostRun.NewDataDir();
-		Has(HostRun.Shots(Menu(Survival + "click Map-Suburbs; click Map-Farm; click Button-Ok; shot", dir))[0], "\"FARM\"");
+		string[] shots = HostRun.Shots(Menu(Survival + "click Map-Suburbs; frames 30; drag 400 278 300 278; shot; click Map-Farm; click Button-Ok; shot", dir));
+		// A drag on the list's lowest rows, drawn lower by the upper area's offset, moves the list.
+		Has(shots[0], "<Map-Suburbs-Selected> [button] (100,");
+		Has(shots[1], "\"FARM\"");
 		Assert.Equal(new[] { "2", "Farm" }, Prefs(dir, "MapIdx", "Map"));
 	}
 
@@ -148,11 +151,14 @@ public class MenuTests {
 
 	[Fact]
 	public void CreditsScrollUpAndFollowADrag() {
-		string[] shots = HostRun.Shots(Menu("click Button-Credits; shot; frames 30; shot; drag 240 100 240 200; shot; click Button-Back; shot"));
+		string[] shots = HostRun.Shots(Menu("click Button-Credits; shot; frames 30; shot; drag 240 100 240 200; shot; click Button-Back; shot; "
+			+ "set ScrollingGuiCredits ScrollingGuiCredits.direction Down; set ScrollingGuiCredits ScrollingGuiCredits.speed 3000; click Button-Credits; frames 40; shot"));
 		float[] y = shots.Take(3).Select(s => F(Regex.Match(s, @"<Title-MainMenu> \(112,([-\d.]+)").Groups[1].Value)).ToArray();
 		Assert.InRange(y[0] - y[1], 29f, 31f);
 		Assert.InRange(y[2] - y[1], 90f, 100f);
 		Has(shots[3], "[Button-Play]");
+		// Scrolling down, the credits wrap back above the view.
+		Assert.InRange(F(Regex.Match(shots[4], @"<Title-MainMenu> \(112,([-\d.]+)").Groups[1].Value), -1400f, 320f);
 	}
 
 	[Fact]
