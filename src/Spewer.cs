@@ -171,10 +171,10 @@ public class Spewer : Zombie
 					SetState(CharacterState.Idle);
 				}
 			}
-			// Without animation, the attack ends with the last burst's shot.
+			// Without animation, the attack ends with the last burst's shot; leaving Attacking
+			// resets the burst count.
 			else if (currentBurstCount == burstCount)
 			{
-				currentBurstCount = 0;
 				SetState(CharacterState.Idle);
 			}
 		}

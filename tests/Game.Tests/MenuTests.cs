@@ -153,12 +153,13 @@ public class MenuTests {
 	public void CreditsScrollUpAndFollowADrag() {
 		string[] shots = HostRun.Shots(Menu("click Button-Credits; shot; frames 30; shot; drag 240 100 240 200; shot; click Button-Back; shot; "
 			+ "set ScrollingGuiCredits ScrollingGuiCredits.direction Down; set ScrollingGuiCredits ScrollingGuiCredits.speed 3000; click Button-Credits; frames 40; shot"));
-		float[] y = shots.Take(3).Select(s => F(Regex.Match(s, @"<Title-MainMenu> \(112,([-\d.]+)").Groups[1].Value)).ToArray();
+		float TitleY(string shot) { return F(Regex.Match(shot, @"<Title-MainMenu> \(112,([-\d.]+)").Groups[1].Value); }
+		float[] y = shots.Take(3).Select(TitleY).ToArray();
 		Assert.InRange(y[0] - y[1], 29f, 31f);
 		Assert.InRange(y[2] - y[1], 90f, 100f);
 		Has(shots[3], "[Button-Play]");
 		// Scrolling down, the credits wrap back above the view.
-		Assert.InRange(F(Regex.Match(shots[4], @"<Title-MainMenu> \(112,([-\d.]+)").Groups[1].Value), -1400f, 320f);
+		Assert.InRange(TitleY(shots[4]), -1400f, 320f);
 	}
 
 	[Fact]
