@@ -114,14 +114,14 @@ public class AimCoords : MonoBehaviour {
 			
 			// Check if the touch is coming from a gui button
 			// Such as the grenade or weapon inventory buttons
-			bool b = false;
+			bool onButton = false;
 			foreach(GuiButton gui in buttons){
 				if(gui != null && gui.HitTest(t.position) == true){
-					b = true;
+					onButton = true;
 					break;
 				}
 			}
-			if(b == true){
+			if(onButton == true){
 				continue;
 			}
 			

@@ -134,10 +134,10 @@ public class Bloater : Zombie
 
 		// instantiate explosive prefab
 		Transform exp = Instantiate(explosionPrefab, new Vector3(transform.position.x, 1.9F, transform.position.z), Quaternion.identity) as Transform;
-		ExplosionDamage mExpDam = exp.GetComponent<ExplosionDamage>();
+		ExplosionDamage ed = exp.GetComponent<ExplosionDamage>();
 		// explosionInfo can still be null here if both lookups failed.
-		mExpDam.SetProjectileInfo(explosionInfo);
-		mExpDam.SetOwner (damager);
+		ed.SetProjectileInfo(explosionInfo);
+		ed.SetOwner (damager);
 
         if (OptionsScreen.IsSoundsAllowed())
 			AudioSource.PlayClipAtPoint(explosionInfo.explodeSound, transform.position, 4f);

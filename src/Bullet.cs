@@ -14,7 +14,7 @@ public class Bullet : MonoBehaviour
 	/// Bit mask for the raycast, holding both layers; obstaclesLayer below is a plain layer index
 	/// for comparison with GameObject.layer.
 	/// </summary>
-	static int targetablesLayer = (1 << LayerMask.NameToLayer("ZombieHitBox")) | (1 << LayerMask.NameToLayer("Obstacle"));
+	static int targetablesMask = (1 << LayerMask.NameToLayer("ZombieHitBox")) | (1 << LayerMask.NameToLayer("Obstacle"));
 	
 	static int obstaclesLayer = LayerMask.NameToLayer("Obstacle");
 	
@@ -57,7 +57,7 @@ public class Bullet : MonoBehaviour
 		RaycastHit hit;
 		// Casts from the previous position by speed * deltaTime, the same distance moved this
 		// step.
-		if (Physics.Raycast(lastPos, dir, out hit, weaponInfo.bulletSpeed * Time.deltaTime, targetablesLayer))
+		if (Physics.Raycast(lastPos, dir, out hit, weaponInfo.bulletSpeed * Time.deltaTime, targetablesMask))
 		{
 			HitCheck(hit.collider.gameObject);
 		}

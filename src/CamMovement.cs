@@ -63,9 +63,9 @@ public class CamMovement : MonoBehaviour {
 
 		Vector3 playerPosition = player.position;
 
-		Vector3 deltaTilt = playerPosition - lastPlayerPosition;
+		Vector3 playerDelta = playerPosition - lastPlayerPosition;
 		// Height changes of the player are ignored.
-		deltaTilt.y = 0;
+		playerDelta.y = 0;
 
 		// Calculate X movement
 
@@ -77,7 +77,7 @@ public class CamMovement : MonoBehaviour {
 		 || playerPosition.x >= rightLimit && myTransform.position.x >= initialPosition.x + rightLimit){ // Revert the X movement
 			// With leftLimit -16 and a camera starting at x 0, X stops following once the player
 			// is at or below -16 and the camera has reached -16.
-			deltaTilt.x = 0;
+			playerDelta.x = 0;
 		}
 
 		// Calculate Z movement
@@ -88,10 +88,10 @@ public class CamMovement : MonoBehaviour {
 		// is past our current position
 		if(playerPosition.z <= downLimit && myTransform.position.z <= initialPosition.z + downLimit
 		 || playerPosition.z >= upLimit && myTransform.position.z >= initialPosition.z + upLimit){
-			deltaTilt.z = 0;
+			playerDelta.z = 0;
 		}
 
-		transform.position += deltaTilt;
+		transform.position += playerDelta;
 		lastPlayerPosition = player.position;
 	}
 }

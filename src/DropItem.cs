@@ -30,9 +30,9 @@ public class DropItem : MonoBehaviour
             // An anchor 2.8 units above the player, parented to them, carries the item so it
             // follows during the shrink.
             anchor = new GameObject("anchor").transform;
-            Transform palm = collision.gameObject.transform;
-            anchor.position = palm.position + new Vector3(0, 2.8f, 0);
-            anchor.parent = palm;
+            Transform playerTransform = collision.gameObject.transform;
+            anchor.position = playerTransform.position + new Vector3(0, 2.8f, 0);
+            anchor.parent = playerTransform;
             transform.parent = anchor;
         }
     }

@@ -132,8 +132,8 @@ public class InGameMenuGui : MonoBehaviour
 	void RestorePauseButton()
 	{		
 		pauseButton.SetActiveRecursively(true);
-		AimCoords auto = GM.GetComponent<AimCoords>(GameObject.Find("AimCoords"));
-		auto.UpdateControlScheme();
+		AimCoords aimCoords = GM.GetComponent<AimCoords>(GameObject.Find("AimCoords"));
+		aimCoords.UpdateControlScheme();
 	}
 
 	void OnGUI()
@@ -175,7 +175,7 @@ public class InGameMenuGui : MonoBehaviour
 			
 			GUIStyle optionsStyle = GUI.skin.GetStyle("Button-Options");
 			GUIStyle helpStyle = GUI.skin.GetStyle("Button-Help");
-			GUIStyle resumeStyle = GUI.skin.GetStyle("Button-ExitToMainMenu");
+			GUIStyle exitStyle = GUI.skin.GetStyle("Button-ExitToMainMenu");
 			
 			// Buttons are right-aligned to menuRightEdge and sized by their background textures.
 			// Each row sits menuHeight + menuYPadding below the one before, so exit is two rows
@@ -200,7 +200,7 @@ public class InGameMenuGui : MonoBehaviour
 			}
 		
 			// Exit Button to Main Menu
-			if(GUI.Button(new Rect(g.menuRightEdge - resumeStyle.normal.background.width, g.inGameMenuY + (g.menuHeight + g.menuYPadding) * 2, resumeStyle.normal.background.width, resumeStyle.normal.background.height), string.Empty, resumeStyle))				
+			if(GUI.Button(new Rect(g.menuRightEdge - exitStyle.normal.background.width, g.inGameMenuY + (g.menuHeight + g.menuYPadding) * 2, exitStyle.normal.background.width, exitStyle.normal.background.height), string.Empty, exitStyle))				
 			{
 				SoundControl.GetSingleton().PlayDefaultButton();
 				

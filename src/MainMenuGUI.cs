@@ -101,13 +101,13 @@ public class MainMenuGui : MonoBehaviour {
 		
 		// Find and connect with loading screen.
 		
-		GameObject p = GameObject.Find("SplashCamera");
+		GameObject loadingScreenObject = GameObject.Find("SplashCamera");
 		// Falls back to the other loading screen object; either may be absent.
-		if(p == null) {
-			p = GameObject.Find("OldGameLoadingScreen");
+		if(loadingScreenObject == null) {
+			loadingScreenObject = GameObject.Find("OldGameLoadingScreen");
 		}
-		if(p != null) {
-			loadingScreen = p.GetComponent<LoadingScreen>();
+		if(loadingScreenObject != null) {
+			loadingScreen = loadingScreenObject.GetComponent<LoadingScreen>();
 		}
 		
 		// With no loading screen there is no finish callback, so ads are shown immediately

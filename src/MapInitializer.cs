@@ -124,18 +124,18 @@ public class MapInitializer : MonoBehaviour
         if(nightMode)
         {
             // create flashlight
-            string flashScriptName = "FlashlightPerPixel";
+            string flashlightPrefabName = "FlashlightPerPixel";
             // Known iOS devices and forceVertexLit use the vertex-lit flashlight; everything else
             // uses per-pixel lighting.
             if (iPhoneSettings.generation != iPhoneGeneration.Unknown || forceVertexLit)//on a known iOS device use the fixed function pipeline shader
             {
-                flashScriptName = "FlashlightVertexLit";
+                flashlightPrefabName = "FlashlightVertexLit";
             }
-            Transform flashlightPrefab = Resources.Load("Flashlight/" + flashScriptName, typeof(Transform)) as Transform;
-            Transform spwaned = Instantiate(flashlightPrefab) as Transform;
-            spwaned.position = player.muzzle.position;
+            Transform flashlightPrefab = Resources.Load("Flashlight/" + flashlightPrefabName, typeof(Transform)) as Transform;
+            Transform flashlight = Instantiate(flashlightPrefab) as Transform;
+            flashlight.position = player.muzzle.position;
             // Parented to the muzzle so the light follows the player's aim.
-            spwaned.parent = player.muzzle;
+            flashlight.parent = player.muzzle;
         }
 
         ss.SetInNightMode(nightMode);
@@ -153,13 +153,13 @@ public class MapInitializer : MonoBehaviour
         bool normalOn = PlayerPrefs.GetInt("SpawnNormals", 1) == 1;
         bool lungerOn = PlayerPrefs.GetInt("SpawnLungers", 1) == 1;
         bool bloaterOn = PlayerPrefs.GetInt("SpawnBloaters", 1) == 1;
-        bool suicideOn = PlayerPrefs.GetInt("SpawnSpewers", 1) == 1;
+        bool spewerOn = PlayerPrefs.GetInt("SpawnSpewers", 1) == 1;
         bool bruteOn = PlayerPrefs.GetInt("SpawnBrutes", 1) == 1;
 
         // The breakdance scene plays in full-version Survival with all five zombie types disabled,
         // or in the free version with normals and lungers disabled.
         if ((Mode.currentGameMode == GameMode.Survival && Game.IsFullVersion() &&
-            !normalOn && !lungerOn && !bloaterOn && !suicideOn && !bruteOn) ||
+            !normalOn && !lungerOn && !bloaterOn && !spewerOn && !bruteOn) ||
             (Game.IsFreeVersion() && !normalOn && !lungerOn))
         {
             MusicControl.GetSingleton().LoadBreakDanceMusic();

@@ -558,9 +558,9 @@ public class Player : MonoBehaviour
 	private void CycleGrenadeEquipped()
 	{
 		bool noAmmo = true;
-		foreach(GrenadeType g in cycleGrenadeList)
+		foreach(GrenadeType grenade in cycleGrenadeList)
 		{
-			if(grenadeAmmo[g] > 0) noAmmo = false;
+			if(grenadeAmmo[grenade] > 0) noAmmo = false;
 		}
 		
 		if(noAmmo)
@@ -1542,10 +1542,10 @@ public class Player : MonoBehaviour
 		Component[] childrenColliders = GetComponentsInChildren(typeof(Collider));
 		foreach(Component coll in childrenColliders)
 		{
-			Collider c = coll as Collider;
-			if(c != mySelf)
+			Collider childCollider = coll as Collider;
+			if(childCollider != mySelf)
 			{
-				Physics.IgnoreCollision(c, mySelf);
+				Physics.IgnoreCollision(childCollider, mySelf);
 			}
 		}
 		

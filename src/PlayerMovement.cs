@@ -9,7 +9,7 @@ public class PlayerMovement : MonoBehaviour {
 	private bool isSpeedModified = false;
 	private float speedModifier = 1;
 	private CharacterController controller;	//The CharacterController component
-	private Player status;
+	private Player player;
 	private PlayerAnimation anim;
 	private Joystick moveJoystick;
 	
@@ -28,7 +28,7 @@ public class PlayerMovement : MonoBehaviour {
 	
 	void Start () {
 		controller = GM.GetComponent<CharacterController>(this);
-   		status = GM.GetComponent<Player>(this);
+   		player = GM.GetComponent<Player>(this);
 		anim = GM.GetComponent<PlayerAnimation>(this);
 		moveJoystick = GameObject.Find("MovementJoystick").GetComponent<Joystick>();
 		myTransform = transform;
@@ -71,7 +71,7 @@ public class PlayerMovement : MonoBehaviour {
 			return;
 		}
 		
-		if(status.IsDead() || Mode.playerWins) {
+		if(player.IsDead() || Mode.playerWins) {
 			return;
 		}
 		
@@ -87,12 +87,12 @@ public class PlayerMovement : MonoBehaviour {
 			inputZ = moveJoystick.position.y;
 			
 			// stop moving
-			Vector3 temp = transform.position;
+			Vector3 position = transform.position;
 			// Zeroes only the axis pushing past a limit, so sliding along the edge still works.
-			if((inputX < 0 && temp.x <= leftLimit) || (inputX > 0 && temp.x >= rightLimit)) {
+			if((inputX < 0 && position.x <= leftLimit) || (inputX > 0 && position.x >= rightLimit)) {
 				inputX = 0;
 			}
-			if((inputZ < 0 && temp.z <= downLimit) || (inputZ > 0 && temp.z >= upLimit)) {
+			if((inputZ < 0 && position.z <= downLimit) || (inputZ > 0 && position.z >= upLimit)) {
 				inputZ = 0;
 			}
 			
@@ -115,9 +115,9 @@ public class PlayerMovement : MonoBehaviour {
 		// play appropriate player animation
 		if(velocity.x != 0 || velocity.z != 0) {
 			// Converted to local space so animation weights follow facing rather than world axes.
-			Vector3 temp2 = transform.InverseTransformDirection(velocity);
-			temp2.Normalize();
-			anim.PlayMoveAnimation(temp2);
+			Vector3 localDirection = transform.InverseTransformDirection(velocity);
+			localDirection.Normalize();
+			anim.PlayMoveAnimation(localDirection);
 		}
 		else {
 			anim.PlayIdleAnimation();

@@ -490,7 +490,7 @@ public class SpawnSystem : MonoBehaviour
 	/// </summary>
 	protected void SpawnAsNeeded()
 	{	
-		float spawnParabolaPitch = 0f;
+		float spawnDelay = 0f;
 		int spawnCount = 0;
 		
 		// Corpses count against the limit, so new zombies appear only as corpses are cleaned up.
@@ -500,11 +500,11 @@ public class SpawnSystem : MonoBehaviour
 			numberZombiesAlive++;
 			
 			// Spawns are spread 0.1 s apart, e.g. a gap of 5 takes 0.4 s to fill.
-			Invoke("SpawnSingleEnemy", spawnParabolaPitch);
+			Invoke("SpawnSingleEnemy", spawnDelay);
 			spawnCount++;
 			
 			// next zombie will be parabola pitched
-			spawnParabolaPitch += 0.1f;
+			spawnDelay += 0.1f;
 		}
 
 		lastNumberCreated = spawnCount;
@@ -599,8 +599,8 @@ public class SpawnSystem : MonoBehaviour
 		{
 			// High-definition builds choose only the first two normal variants; others choose
 			// among all four.
-			int stage = Random.Range(0, Game.IsHighDef() ? 2 : 4);
-			switch(stage)
+			int variant = Random.Range(0, Game.IsHighDef() ? 2 : 4);
+			switch(variant)
 			{
 			case 0:
   				enemyDir = "NormalZombieFemale";
@@ -724,10 +724,10 @@ public class SpawnSystem : MonoBehaviour
 
 			if(!zobj.active)
       		{
-                Zombie zcript = Zombie.GetZombieScript(zobj);
+                Zombie zombieScript = Zombie.GetZombieScript(zobj);
 
         		// use cached zombie
-       			zcript.CacheActivate(spawnPt);
+       			zombieScript.CacheActivate(spawnPt);
 				return;
 			}
 		}
@@ -735,8 +735,8 @@ public class SpawnSystem : MonoBehaviour
 		// if there are no cached zombies, add to cache
         if (normalZombieCache.Count < zombieLimit)
         {
-            Zombie zcript = AddNormalZombieToCache();
-            zcript.CacheActivate(spawnPt);
+            Zombie zombieScript = AddNormalZombieToCache();
+            zombieScript.CacheActivate(spawnPt);
         }
 	}
 

@@ -136,7 +136,7 @@ public class SurvivalSettings : GuiScreen
 	{
 		base.DrawGUI ();
 		// A null old loading screen counts as finished, so the buttons work when none was set.
-		bool isUsed = (oldLoadingScreen == null || oldLoadingScreen.IsFinished());
+		bool canClick = (oldLoadingScreen == null || oldLoadingScreen.IsFinished());
 		GUI.BeginGroup(new Rect(0f, MainMenuGui.GetUpperAreaUsage(), Screen.width, Screen.height));
 		{
 			GUI.DrawTexture(new Rect(0, 0, m.titleSurvival.width, m.titleSurvival.height), m.titleSurvival);
@@ -156,9 +156,9 @@ public class SurvivalSettings : GuiScreen
 			int spawnsPosition = m.settingsButtonsX + (whichCharacter.width + m.settingsButtonPadding)*3;
 			
 			GUI.Label(new Rect(m.settingsButtonsX-12, labelY, labelWidth, m.labelHeight), "CHARACTER", labelStyle);
-			// The button is drawn even when isUsed is false and only its click is ignored, so the
+			// The button is drawn even when canClick is false and only its click is ignored, so the
 			// layout never shifts.
-			if(GUI.Button(new Rect(m.settingsButtonsX, m.iconListY, whichCharacter.width, whichCharacter.height), whichCharacter) && isUsed)
+			if(GUI.Button(new Rect(m.settingsButtonsX, m.iconListY, whichCharacter.width, whichCharacter.height), whichCharacter) && canClick)
 			{
 				SoundControl.GetSingleton().PlayDefaultButton();
 				SetScreen(characterSelectScreen);
@@ -168,7 +168,7 @@ public class SurvivalSettings : GuiScreen
 			
 			//map
 			GUI.Label(new Rect(mapPosition-12, labelY, labelWidth, m.labelHeight), "MAP", labelStyle);
-			if(GUI.Button(new Rect(mapPosition, m.iconListY, whichMap.width, whichMap.height), whichMap) && isUsed)
+			if(GUI.Button(new Rect(mapPosition, m.iconListY, whichMap.width, whichMap.height), whichMap) && canClick)
 			{
 				SoundControl.GetSingleton().PlayDefaultButton();
 				SetScreen(mapSelectScreen);
@@ -178,7 +178,7 @@ public class SurvivalSettings : GuiScreen
 			
 			//difficulty
 			GUI.Label(new Rect(diffPosition-12, labelY, labelWidth, m.labelHeight), "DIFFICULTY", labelStyle);
-			if(GUI.Button(new Rect(diffPosition, m.iconListY, whichDifficulty.width, whichDifficulty.height), whichDifficulty) && isUsed)
+			if(GUI.Button(new Rect(diffPosition, m.iconListY, whichDifficulty.width, whichDifficulty.height), whichDifficulty) && canClick)
 			{
 				SoundControl.GetSingleton().PlayDefaultButton();
 				SetScreen(difficultySelectScreen);
@@ -188,7 +188,7 @@ public class SurvivalSettings : GuiScreen
 			
 			//spawns
 			GUI.Label(new Rect(spawnsPosition-12, labelY, labelWidth, m.labelHeight), "SPAWNS", labelStyle);
-			if(GUI.Button(new Rect(spawnsPosition, m.iconListY, m.iconSpawns.width, m.iconSpawns.height), m.iconSpawns) && isUsed)
+			if(GUI.Button(new Rect(spawnsPosition, m.iconListY, m.iconSpawns.width, m.iconSpawns.height), m.iconSpawns) && canClick)
 			{
 				SoundControl.GetSingleton().PlayDefaultButton();
 				SetScreen(spawnSelectScreen);
@@ -200,8 +200,8 @@ public class SurvivalSettings : GuiScreen
 		GUIStyle settingsInstructionsStyle= GUI.skin.GetStyle("Text-Normal-Left");
 		// Height is measured for the wrapped text so long instructions are not cut off at the
 		// bottom.
-		float climbHeight= settingsInstructionsStyle.CalcHeight(new GUIContent(settingsInstructions), m.settingsDescWidth);
-		GUI.Label(new Rect(41, Screen.height-m.settingsDescBottomY, m.settingsDescWidth, climbHeight), settingsInstructions, settingsInstructionsStyle);
+		float instructionsHeight= settingsInstructionsStyle.CalcHeight(new GUIContent(settingsInstructions), m.settingsDescWidth);
+		GUI.Label(new Rect(41, Screen.height-m.settingsDescBottomY, m.settingsDescWidth, instructionsHeight), settingsInstructions, settingsInstructionsStyle);
 		
 		int startWidth= GUI.skin.GetStyle("Button-Start").normal.background.width;
 		int startHeight= GUI.skin.GetStyle("Button-Start").normal.background.height;
@@ -210,12 +210,12 @@ public class SurvivalSettings : GuiScreen
 		int backHeight= GUI.skin.GetStyle("Button-Back").normal.background.height;
 		
 		// Start sits directly above Back, so Back's height sets where Start is placed.
-		if(GUI.Button(new Rect(Screen.width-startWidth, Screen.height-backHeight-startHeight, startWidth, startHeight), string.Empty, GUI.skin.GetStyle("Button-Start")) && isUsed)
+		if(GUI.Button(new Rect(Screen.width-startWidth, Screen.height-backHeight-startHeight, startWidth, startHeight), string.Empty, GUI.skin.GetStyle("Button-Start")) && canClick)
 		{
 			SoundControl.GetSingleton().PlayDefaultButton();
 			StartGame ();
 		}
-		if(GUI.Button(new Rect(Screen.width-backWidth, Screen.height-backHeight, backWidth, backHeight), string.Empty, GUI.skin.GetStyle("Button-Back")) && isUsed)
+		if(GUI.Button(new Rect(Screen.width-backWidth, Screen.height-backHeight, backWidth, backHeight), string.Empty, GUI.skin.GetStyle("Button-Back")) && canClick)
 		{
 			SoundControl.GetSingleton().PlayDefaultButton();
 			GoBack();

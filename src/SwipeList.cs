@@ -33,8 +33,8 @@ public class SwipeList {
 	/// </summary>
 	private static int		swipeTreshold = 4;
 	
-	public void SetPreSnapCallback(OnChangeSelectedCallback newSnapCallback) {
-		onPreSnapCallback = newSnapCallback;
+	public void SetPreSnapCallback(OnChangeSelectedCallback newPreSnapCallback) {
+		onPreSnapCallback = newPreSnapCallback;
 	}
 	
 	public void SetSnapCallback(OnChangeSelectedCallback newSnapCallback) {

@@ -7,15 +7,15 @@ public class UtilChildren:MonoBehaviour{
 	/// Returns direct children sorted by name, or null for a null parent. Duplicate child names
 	/// throw ArgumentException.
 	/// </summary>
-	public static Transform[] GetTransforms(GameObject SplineParent){
-		if(SplineParent!=null){	
+	public static Transform[] GetTransforms(GameObject parent){
+		if(parent!=null){	
 			SortedList sl=new SortedList(); 
-			foreach(Transform t in SplineParent.transform){
+			foreach(Transform t in parent.transform){
 				sl.Add(t.name,t);
 			}
 			
 			// Drops any child that has the parent's name.
-			sl.Remove(SplineParent.transform.name);
+			sl.Remove(parent.transform.name);
 			
 			Transform[] transforms=new Transform[sl.Count];
 			

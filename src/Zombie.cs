@@ -373,9 +373,9 @@ public class Zombie : MonoBehaviour
 		
 		// don't collide with anything else (eg: zombies shouln't collide with each other)
 		Collider thisCollider = controller;
-		foreach (Collider zMainCollider in GetComponentsInChildren(typeof(Collider))) {
-			if (zMainCollider != thisCollider) {
-				Physics.IgnoreCollision(zMainCollider, thisCollider);
+		foreach (Collider childCollider in GetComponentsInChildren(typeof(Collider))) {
+			if (childCollider != thisCollider) {
+				Physics.IgnoreCollision(childCollider, thisCollider);
 			}
 		}
 
@@ -547,18 +547,18 @@ public class Zombie : MonoBehaviour
 	/// so they follow the animation.
 	/// </summary>
 	private void DisableRagdoll() {
-		foreach (Rigidbody y in GetComponentsInChildren(typeof(Rigidbody))) {
+		foreach (Rigidbody body in GetComponentsInChildren(typeof(Rigidbody))) {
 			hasRagdoll = true;
-			y.isKinematic = true;
-			y.useGravity = false;
+			body.isKinematic = true;
+			body.useGravity = false;
 		}
 	}
 	
 	private void EnableRagdoll(Vector3 explodeForce) {
-		foreach (Rigidbody y in GetComponentsInChildren(typeof(Rigidbody))) {
-			y.isKinematic = false;
-			y.useGravity = true;
-			y.AddForce(explodeForce);
+		foreach (Rigidbody body in GetComponentsInChildren(typeof(Rigidbody))) {
+			body.isKinematic = false;
+			body.useGravity = true;
+			body.AddForce(explodeForce);
 			
 		}
 	}

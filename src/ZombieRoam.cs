@@ -31,12 +31,12 @@ public class ZombieRoam : MonoBehaviour
 		anim.wrapMode = WrapMode.Loop;
 		
 		// A random walk clip and start time keep zombies that spawn together out of step.
-		int anim2Test = UnityEngine.Random.Range(0, 3);
-		if(anim2Test == 0) {
+		int moveClipIdx = UnityEngine.Random.Range(0, 3);
+		if(moveClipIdx == 0) {
 			anim.CrossFade("Move1");
 			anim["Move1"].normalizedTime = UnityEngine.Random.Range(0.0f, 1.0f);
 		}
-		else if(anim2Test == 1) {
+		else if(moveClipIdx == 1) {
 			anim.CrossFade("Move2");
 			anim["Move2"].normalizedTime = UnityEngine.Random.Range(0.0f, 1.0f);
 		}
