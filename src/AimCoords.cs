@@ -61,7 +61,7 @@ public class AimCoords : MonoBehaviour {
 	}
 	
 	public void UpdateControlScheme(){
-		controlScheme = PlayerPrefs.GetInt("ControlScheme", 0);
+		controlScheme = PlayerPrefs.GetInt("ControlScheme", (int)ControlScheme.Tappable);
 	}
 	
 	public Vector3 GetForScreenPointToRay(){
@@ -108,7 +108,7 @@ public class AimCoords : MonoBehaviour {
 			//if the control scheme isn't Fixed Aim Point
 			//Because the Fixed Aim Point has its own shooting
 			//target position calculations
-			if(controlScheme != 0 && shootJoystick.CanLatch(t.position) == true){
+			if(controlScheme != (int)ControlScheme.Tappable && shootJoystick.CanLatch(t.position) == true){
 				continue;
 			}
 			
@@ -144,7 +144,7 @@ public class AimCoords : MonoBehaviour {
 		}
 		
 		// Check for firing conditions here
-		if(controlScheme == 0){ // Fixed aim point
+		if(controlScheme == (int)ControlScheme.Tappable){ // Fixed aim point
 			x = touchX;
 			yabs = touchY;
 			// Flip to top-down GUI coordinates.
@@ -153,7 +153,7 @@ public class AimCoords : MonoBehaviour {
 		}else{
 			fire = (shootJoystick.joystickFingerId != -1);
 			if(fire){
-				if(controlScheme == 2){ // Tap to Face
+				if(controlScheme == (int)ControlScheme.RelativeJoystick){ // Tap to Face
 					// Gotta do this to perfectly match the joystick position of the player on the screen
 					Vector3 screenPoint = Camera.main.WorldToScreenPoint(p.transform.position);
 					Vector3 pos = new Vector3(shootJoystick.position.x, shootJoystick.position.y, 0);
@@ -164,7 +164,7 @@ public class AimCoords : MonoBehaviour {
 					x = screenPoint.x + pos.x;
 					yabs = screenPoint.y + pos.y;
 					y = Screen.height - yabs;
-				}else if(controlScheme == 1){ // Manual Aim
+				}else if(controlScheme == (int)ControlScheme.AbsoluteJoystick){ // Manual Aim
 					int midX = Screen.width / 2;
 					int midY = Screen.height / 2;
 					// Maps the stick across the whole screen; a stick x of 0.5 on an 800-wide
@@ -177,7 +177,7 @@ public class AimCoords : MonoBehaviour {
 		
 		// Manual Aim haxx for supporting a single finger touch or virtually using the mouse
 		// Such as PC Web Player (Desktop)
-		if(Input.touchCount > 0 && controlScheme == 1){
+		if(Input.touchCount > 0 && controlScheme == (int)ControlScheme.AbsoluteJoystick){
 			// Eases toward the target instead of jumping; at 60 FPS each frame closes about a
 			// sixth of the gap.
 			x = Mathf.Lerp(x, targetX, Time.deltaTime * 10);

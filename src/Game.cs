@@ -56,9 +56,9 @@ public static class Game{
 		
 		float aspectRatio;
 		if(w > h)
-			aspectRatio = (float) w/ (float) h;
+			aspectRatio = w/ h;
 		else
-			aspectRatio = (float) h/ (float) w;
+			aspectRatio = h/ w;
 
 			if(aspectRatio > 1.7f) {
 				// Used as a Resources folder name by CombatGuiAssetsLoader, so each value needs a

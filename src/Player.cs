@@ -1467,13 +1467,11 @@ public class Player : MonoBehaviour
 		showResults = false;
 		if(Mode.currentGameMode == GameMode.Assault)
 		{
-			SpawnSystemAssault sa = GM.GetComponent<SpawnSystemAssault>(GameObject.Find("GameData/SpawnSystemAssault"));
-			zombieSpawn = sa as SpawnSystem;
+			zombieSpawn = GM.GetComponent<SpawnSystemAssault>(GameObject.Find("GameData/SpawnSystemAssault"));
 		}
 		else if(Mode.currentGameMode == GameMode.Survival)
 		{
-			SpawnSystemSurvival ss = GM.GetComponent<SpawnSystemSurvival>(GameObject.Find("GameData/SpawnSystemSurvival"));	
-			zombieSpawn = ss as SpawnSystem;
+			zombieSpawn = GM.GetComponent<SpawnSystemSurvival>(GameObject.Find("GameData/SpawnSystemSurvival"));
 		}
 		
 		GameObject sacGo = GameObject.Find("AssaultCampaign");

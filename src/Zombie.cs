@@ -348,12 +348,10 @@ public class Zombie : MonoBehaviour
 
 
 		if(Mode.currentGameMode == GameMode.Assault) {
-			SpawnSystemAssault s = GM.GetComponent<SpawnSystemAssault>(GameObject.Find("GameData/SpawnSystemAssault"));
-			this.zombieSpawn = s;
+			zombieSpawn = GM.GetComponent<SpawnSystemAssault>(GameObject.Find("GameData/SpawnSystemAssault"));
 		}
 		else if(Mode.currentGameMode == GameMode.Survival) {
-			SpawnSystemSurvival s = GM.GetComponent<SpawnSystemSurvival>(GameObject.Find("GameData/SpawnSystemSurvival"));
-			this.zombieSpawn = s;
+			zombieSpawn = GM.GetComponent<SpawnSystemSurvival>(GameObject.Find("GameData/SpawnSystemSurvival"));
 		}
 
 
